@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public enum CageType
+{
+    MASTER_ADS_REVIVE = -1,
+
+    DEFAULT = 0,
+
+    MASTER_HEART_1,
+    MASTER_HEART_2,
+
+    MASTER_ADS_DAILY_BONUS,
+    MASTER_ADS_x2_COINS,
+
+    MASTER_STONE_DURATION,
+    MASTER_STONE_ADDITIONAL_CIRCLE,
+    WARRIOR_STONE,
+
+    MASTER_FIREBALL_DURATION,
+    MASTER_FIREBALL_QUICKFIRE,
+    WARRIOR_FIREBALL,
+
+    MASTER_ICE_DURATION,
+    MASTER_ICE_ADDITIONAL_DIRECTION,
+    WARRIOR_ICE,
+
+    MASTER_ELECTRO_DURATION,
+    MASTER_ELECTRO_POWER,
+    WARRIOR_ELECTRO
+}
+
+[System.Serializable]
+public struct CageInfoUI
+{
+    public CageType type;
+    public GameObject cagePrefab;
+}

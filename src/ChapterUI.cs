@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ChapterUI : MonoBehaviour
+{
+	public int chapterIndex;
+	
+	public LevelUIButton[] levels;
+}

@@ -1,0 +1,76 @@
+/*
+ * Keeps a list of items earned in a level that are waiting to be added, saved as JSON in
+ * PlayerPrefs under a key set by each subclass. The constructor loads the list, and every Add or
+ * Clear rewrites the whole saved list.
+ */
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class MedalsToAdd : ItemsToAddAfterLevel<int>
+{
+	public MedalsToAdd()
+		: base("MedalsToAdd")
+	{
+	}
+}
+
+public class CagesToAdd : ItemsToAddAfterLevel<CageType>
+{
+	public CagesToAdd()
+		: base("CagesToAdd")
+	{
+	}
+}
+
+public abstract class ItemsToAddAfterLevel<T>
+{
+	private readonly List<T> _itemsToAdd;
+
+	private readonly string _key;
+
+	public int Count
+	{
+		get
+		{
+			return _itemsToAdd.Count;
+		}
+	}
+
+	protected ItemsToAddAfterLevel(string key)
+	{
+		_key = key;
+		string saved = PlayerPrefs.GetString(key);
+		// A missing or empty saved string, or one that decodes to null, gives an empty list.
+		_itemsToAdd = (string.IsNullOrEmpty(saved) ? null : Tiny.Json.Decode<List<T>>(saved)) ?? new List<T>();
+	}
+
+	public void Add(T itemToAdd)
+	{
+		_itemsToAdd.Add(itemToAdd);
+		Save();
+	}
+
+	public void Clear()
+	{
+		_itemsToAdd.Clear();
+		Save();
+	}
+
+	public bool Contains(T item)
+	{
+		return _itemsToAdd.Contains(item);
+	}
+
+	private void Save()
+	{
+		string value = Tiny.Json.Encode(_itemsToAdd, false);
+		PlayerPrefs.SetString(_key, value);
+	}
+
+	public List<T> GetListValues()
+	{
+		List<T> list = new List<T>(_itemsToAdd);
+		return list;
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class DashPoint : MonoBehaviour {
+
+    public List<DashPoint> previousPoints = new List<DashPoint>();
+}

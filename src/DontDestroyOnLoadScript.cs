@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DontDestroyOnLoadScript : MonoBehaviour
+{
+    void Awake () {
+        Object.DontDestroyOnLoad(gameObject);
+    }
+}

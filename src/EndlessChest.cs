@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class EndlessChest : MonoBehaviour {
+    public Slider slider;
+    private float temp;
+    public float timer = 7;
+    public bool enableToCount = true;
+
+    void Start () {
+        enableToCount = true;
+        temp = timer;
+        slider.maxValue = timer;
+        slider.value = timer;
+    }
+	
+	void Update ()
+    {
+		if(enableToCount == true)
+        {
+            slider.value -= Time.deltaTime;
+            timer -= Time.deltaTime;
+
+            if(timer <= 0)
+            {
+                enableToCount = false;
+            }
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+public class FireballExplode: MonoBehaviour
+{
+	//attached sounds
+	public AudioAttributeClass explodeeSound;
+	public MixerGroupAttributeClass charAnimationsSoundMixerGroup;
+
+	void OnEnable()
+	{
+		Invoke("DestroyMe", 0.15f);
+	}
+
+	void DestroyMe()
+	{
+		TTPlayClipAtPoint.playClipAtPoint(explodeeSound.clip, transform.position, null, true, true);
+		Destroy(gameObject);
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct FlagInfo
+{
+    public Animator flagAnimator;
+    public GameObject flagOn;
+}

@@ -1,0 +1,204 @@
+/*
+ * Collects fixed layer and tag name strings in one place, with static properties that turn some of
+ * them into layer indices. Each property calls LayerMask.NameToLayer on every read, which returns
+ * -1 if the name is not defined in the project's layer settings. Several names, such as "Player",
+ * also serve as tag strings in the boss and barrel scripts, so they must match the project
+ * settings exactly.
+ */
+using UnityEngine;
+/// <summary>
+/// Contains only constants and static properties, so callers never need an instance.
+/// </summary>
+public class GameLayers : MonoBehaviour
+{
+	/// <summary>
+	/// The PLAYE r_ PREFAB.
+	/// </summary>
+	public const string PLAYER = "Player";
+	
+	/// <summary>
+	/// The PARALLAX.
+	/// </summary>
+	public const string PARALLAX = "Parallax";
+	
+	/// <summary>
+	/// The GROUND.
+	/// </summary>
+	public const string GROUND = "Ground";
+	
+	/// <summary>
+	/// The BOSS.
+	/// </summary>
+	public const string BOSS = "Boss";
+	
+	/// <summary>
+	/// The BOSSPROJECTILE.
+	/// </summary>
+	public const string BOSSPROJECTILE = "BossProjectile";
+	
+	/// <summary>
+	/// The BOSSPROJECTILE.
+	/// </summary>
+	public const string BOSSPROJECTILERETURNED = "BossProjectileReturned";
+
+	/// <summary>
+	/// The DEFAULT.
+	/// </summary>
+	public const string DEFAULT = "Default";
+
+    /// <summary>
+    /// The PlayerInvincible.
+    /// </summary>
+    public const string PlayerInvincible = "PlayerInvincible";
+	
+	/// <summary>
+	/// The constants from here on have no doc comments but follow the same pattern as those above.
+	/// </summary>
+	public const string Collectables = "Collectables";
+
+    public const string FallingStones = "FallingStones";
+
+    public const string WaveController = "WaveController";
+
+    public const string MainCamera = "MainCamera";
+
+    public const string DecorObstacle = "DecorObstacle";
+    /// <summary>
+    /// Has no matching index property, so callers must call NameToLayer with this name themselves.
+    /// </summary>
+    public const string BossWithBodyNotToFlyThrough = "BossWithBodyNotToFlyThrough";
+	
+	
+	/// <summary>
+	/// Gets the PL a y e r_ laye.
+	/// </summary>
+	/// <value>
+	/// The PL a y e r_ laye.
+	/// </value>
+	public static int PLAYERLayer{
+		get {
+			// Returns -1 when no layer has this name, so check the value before assigning it to a
+			// layer or shifting it into a mask.
+			return LayerMask.NameToLayer(PLAYER);
+		}
+	}
+	
+	/// <summary>
+	/// Gets the PARALLAX laye.
+	/// </summary>
+	/// <value>
+	/// The PARALLAX laye.
+	/// </value>
+	public static int PARALLAXLayer{
+		get {
+			return LayerMask.NameToLayer(PARALLAX);
+		}
+	}
+	
+	/// <summary>
+	/// Gets the GROUN d_ laye.
+	/// </summary>
+	/// <value>
+	/// The GROUN d_ laye.
+	/// </value>
+	public static int GROUNDLayer{
+		get {
+			return LayerMask.NameToLayer(GROUND);
+		}
+	}
+	
+	/// <summary>
+	/// Gets the BOS s_ laye.
+	/// </summary>
+	/// <value>
+	/// The BOS s_ laye.
+	/// </value>
+	public static int BOSSLayer{
+		get {
+			return LayerMask.NameToLayer(BOSS);
+		}
+	}
+	
+	/// <summary>
+	/// Gets the BOSSPROJECTIL eLayer.
+	/// </summary>
+	/// <value>
+	/// The BOSSPROJECTIL e_ laye.
+	/// </value>
+	public static int BOSSPROJECTILELayer{
+		get {
+			return LayerMask.NameToLayer(BOSSPROJECTILE);
+		}
+	}
+	
+	/// <summary>
+	/// Gets the BOSSPROJECTIL eLayer.
+	/// </summary>
+	/// <value>
+	/// The BOSSPROJECTIL e_ laye.
+	/// </value>
+	public static int BOSSPROJECTILERETURNEDLayer{
+		// Looks up a different name from BOSSPROJECTILELayer, despite the copied doc comment.
+		get {
+			return LayerMask.NameToLayer(BOSSPROJECTILERETURNED);
+		}
+	}
+
+	/// <summary>
+	/// Gets the DEFAUL t_ laye.
+	/// </summary>
+	/// <value>
+	/// The DEFAUL t_ laye.
+	/// </value>
+	public static int DEFAULTLayer{
+		get {
+			return LayerMask.NameToLayer(DEFAULT);
+		}
+	}
+
+    /// <summary>
+    /// Uses the PlayerInvincible constant, whose name is written in mixed case unlike the older
+    /// constants.
+    /// </summary>
+    public static int PLAYERINVINCIBLELayer
+    {
+        get
+        {
+            return LayerMask.NameToLayer(PlayerInvincible);
+        }
+    }
+	
+	public static int COLLECTABLESLayer{
+		get {
+			return LayerMask.NameToLayer(Collectables);
+		}
+	}
+
+    public static int FallingStonesLayer{
+        get {
+            return LayerMask.NameToLayer(FallingStones);
+        }
+    }
+
+    public static int WaveControllerLayer{
+        get {
+            // The class-qualified name reads the same constant as an unqualified WaveController
+            // would.
+            return LayerMask.NameToLayer(GameLayers.WaveController);
+        }
+    }
+
+
+    public static int MainCameraLayer{
+        get {
+            // A lookup on every access. In per-frame code, read it once and store the result.
+            return LayerMask.NameToLayer (MainCamera);
+        }
+    }
+
+    public static int DecorObstacleLayer{
+        get {
+            return LayerMask.NameToLayer(DecorObstacle);
+        }
+    }
+}

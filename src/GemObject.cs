@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GemObject : MonoBehaviour
+{
+    public virtual void OnTriggerEnter2D(Collider2D other)
+    {
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,33 @@
+/*
+ * Draws editor gizmo shapes: a circle built from straight segments around a given axis, and a line
+ * ending in a two-stroke arrowhead.
+ */
+using UnityEngine;
+using MeltaRa.Generic;
+
+namespace MeltaRa.Utillities {
+    public static class GizmosExtra {
+
+        public static void GizmosDrawCircle( Vector3 position, Vector3 up, float size, int divisions ) {
+            // The starting radius vector is up scaled to size and turned 90° about X.
+            var ve = Quaternion.Euler(90f, 0, 0) * (up * size);
+            for (int i = 0; i < divisions; i++) {
+                // Each step turns by 360/divisions degrees about up, so 8 divisions give 45°
+                // chords and the last chord returns to the start.
+                var ve2 = Quaternion.AngleAxis((360f / divisions), up) * (ve);
+                Gizmos.DrawLine(position + ve, position + ve2);
+                ve = ve2;
+            }
+        }
+
+        public static void GizmosDrawArrow( Vector3 from, Vector3 to, float arrowSize ) {
+            Gizmos.DrawLine(from, to);
+            var direction = (to - from);
+            direction = direction.normalized * arrowSize;
+            // The head strokes turn the shaft ±45° about Z, so they spread in the XY plane.
+            Gizmos.DrawLine(to, to - (Quaternion.Euler(0, 0, 45) * direction));
+            Gizmos.DrawLine(to, to - (Quaternion.Euler(0, 0, -45) * direction));
+        }
+
+    }
+} 

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum ReminderType
+{
+    OPEN_CAGE,
+    MAKE_UPGRADE,
+    SMITH_OPENED_CAGE
+}

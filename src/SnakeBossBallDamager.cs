@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SnakeBossBallDamager : TriggerObject
+{
+    public void EnableScript(bool val)
+    {
+        GetComponent<BoxCollider2D>().enabled = val;
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TileRestriction : MonoBehaviour {
+	public Sprite sprite;
+	public Color color = Color.black;
+}
