@@ -1,0 +1,25 @@
+// Stand-in for namespaces of outside SDKs and engine modules that the game only imports: each is made to exist, nothing more.
+namespace CodeStage.AntiCheat.ObscuredTypes
+{
+    internal static class SdkNamespaceMarker { }
+}
+
+namespace Stores
+{
+    internal static class SdkNamespaceMarker { }
+}
+
+namespace Assets._Project.Scripts.Monkey
+{
+    internal static class SdkNamespaceMarker { }
+}
+
+namespace UnityEngine.Playables
+{
+    internal static class SdkNamespaceMarker { }
+}
+
+namespace UnityEngine.Assertions
+{
+    internal static class SdkNamespaceMarker { }
+}
