@@ -7,6 +7,109 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// The wallet (coins and gems) and the loot of the last level that waits for the map or the chest
+/// screen, all kept in PlayerPrefs. A lazily created singleton provides the reads and writes.
+/// </summary>
+public class CollectedResourcesManager
+{
+	private const string KeysToAddCount = "KeysToAddCount";
+
+	private static CollectedResourcesManager _instance;
+
+	public static event Action<int> OnGemsCountChanged;
+
+	public readonly CagesToAdd cagesToAdd = new CagesToAdd();
+
+	public readonly MedalsToAdd medalsToAdd = new MedalsToAdd();
+
+	public static CollectedResourcesManager Instance
+	{
+		get
+		{
+			if (_instance == null)
+			{
+				_instance = new CollectedResourcesManager();
+			}
+			return _instance;
+		}
+	}
+
+	public int CoinsCount
+	{
+		get
+		{
+			return PlayerPrefs.GetInt(PlayerPrefsKeys.TotalCoinsCount);
+		}
+		set
+		{
+			PlayerPrefs.SetInt(PlayerPrefsKeys.TotalCoinsCount, value);
+			PlayerPrefs.Save();
+		}
+	}
+
+	public int GemsCount
+	{
+		get
+		{
+			return PlayerPrefs.GetInt(PlayerPrefsKeys.TotalGemsCount);
+		}
+		set
+		{
+			PlayerPrefs.SetInt(PlayerPrefsKeys.TotalGemsCount, value);
+			PlayerPrefs.Save();
+			if (OnGemsCountChanged != null)
+			{
+				OnGemsCountChanged(value);
+			}
+		}
+	}
+
+	public int coinsToAdd
+	{
+		get
+		{
+			return PlayerPrefs.GetInt(PlayerPrefsKeys.CoinsToAddCount);
+		}
+		set
+		{
+			PlayerPrefs.SetInt(PlayerPrefsKeys.CoinsToAddCount, value);
+		}
+	}
+
+	public int gemsToAdd
+	{
+		get
+		{
+			return PlayerPrefs.GetInt(PlayerPrefsKeys.GemsToAddCount);
+		}
+		set
+		{
+			PlayerPrefs.SetInt(PlayerPrefsKeys.GemsToAddCount, value);
+		}
+	}
+
+	public int keysToAdd
+	{
+		get
+		{
+			return PlayerPrefs.GetInt(KeysToAddCount);
+		}
+		set
+		{
+			PlayerPrefs.SetInt(KeysToAddCount, value);
+		}
+	}
+
+	public int CagesCount
+	{
+		get
+		{
+			return cagesToAdd.Count;
+		}
+	}
+}
+
 public class MedalsToAdd : ItemsToAddAfterLevel<int>
 {
 	public MedalsToAdd()

@@ -91,6 +91,7 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            EngineHost.FillSerialized(so, 0);
             so.name = "";
             EngineHost.Message(so, "Awake", null, false);
             EngineHost.Message(so, "OnEnable", null, false);

@@ -76,6 +76,7 @@ namespace UnityEngine
         internal static Component CreateComponent(Type type, GameObject go)
         {
             var c = (Component)Activator.CreateInstance(type, true);
+            FillSerialized(c, 0);
             c.go = go;
             go.components.Add(c);
             return c;
@@ -499,6 +500,27 @@ namespace UnityEngine
             return IsSerializable(f.FieldType);
         }
 
+        /// <summary>Unity's serializer leaves no serialized string, array, list or serializable class null.</summary>
+        internal static void FillSerialized(object o, int depth)
+        {
+            if (depth > 7) return;
+            for (var t = o.GetType(); t != null && !EngineBases.Contains(t) && t != typeof(object) && t.Assembly != StubAssembly; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!IsCopied(f) || f.GetValue(o) != null) continue;
+                    var ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(o, "");
+                    else if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+                    else if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                    {
+                        var value = Activator.CreateInstance(ft, true);
+                        FillSerialized(value, depth + 1);
+                        f.SetValue(o, value);
+                    }
+                }
+        }
+
         static bool IsSerializable(Type t)
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
@@ -628,6 +650,16 @@ namespace UnityEngine
                     if (c is MonoBehaviour mb && mb.started && mb.isActiveAndEnabled && !mb.destroyed)
                         Message(mb, message, null, false);
             }
+        }
+
+        /// <summary>Sends a message to every MonoBehaviour on an active object, as the player sends
+        /// OnApplicationPause, OnApplicationFocus and OnApplicationQuit.</summary>
+        public static void Broadcast(string message, object arg = null)
+        {
+            foreach (var go in LiveObjects())
+                if (go.activeInHierarchy)
+                    foreach (var mb in go.components.OfType<MonoBehaviour>().ToList())
+                        if (!mb.destroyed) Message(mb, message, arg, true);
         }
 
         /// <summary>Forgets every object, coroutine, scene, setting and saved value, like a new start of the player.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.ScrollRect (and the game's ScrollRectUI variant): dragging moves the content, which then
+// Stand-in for UnityEngine.UI.ScrollRect: dragging moves the content, which then
 // coasts with inertia and springs back inside the view (elastic movement); positions are in the view's local space,
 // screen points map to it as on an overlay canvas.
 using System;
@@ -184,22 +184,6 @@ namespace UnityEngine.UI
             local[axis] += move;
             m_Content.localPosition = local;
             _velocity[axis] = 0f;
-        }
-    }
-
-    /// <summary>The game's ScrollRect variant: horizontalDamping scales how far a drag moves the content across.</summary>
-    public class ScrollRectUI : ScrollRect
-    {
-        public float horizontalDamping = 1f;
-
-        public override void OnDrag(PointerEventData eventData)
-        {
-            var before = content != null ? content.anchoredPosition.x : 0f;
-            base.OnDrag(eventData);
-            if (content == null) return;
-            var p = content.anchoredPosition;
-            p.x = before + (p.x - before) * horizontalDamping;
-            content.anchoredPosition = p;
         }
     }
 }
