@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources: Load builds a ScriptableObject from <path>.json under a "Resources" folder
+// Stand-in for UnityEngine.Resources and TextAsset: Load<TextAsset> reads <path>.txt; Load builds a ScriptableObject from <path>.json under a "Resources" folder
 // beside the running program. The JSON's properties fill the object's serialized fields; its class is named by
 // an optional "$type" property, else by the file's name. The same object comes back until it is destroyed.
 using System;
@@ -17,6 +17,14 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> _loaded = new Dictionary<string, Object>();
 
         static Resources() => EngineHost.OnReset += _loaded.Clear;
+
+        public static T Load<T>(string path) where T : Object => typeof(T) == typeof(TextAsset) ? (T)(Object)LoadText(path) : Load(path) as T;
+
+        static TextAsset LoadText(string path)
+        {
+            var file = Folders().Select(f => Path.Combine(f, path.Trim('/') + ".txt")).FirstOrDefault(File.Exists);
+            return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
+        }
 
         public static Object Load(string path)
         {
@@ -69,5 +77,11 @@ namespace UnityEngine
                 return p;
             }
         }
+    }
+
+    public class TextAsset : Object
+    {
+        public TextAsset(string text) { this.text = text; }
+        public string text { get; }
     }
 }
