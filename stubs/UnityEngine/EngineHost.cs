@@ -29,6 +29,8 @@ namespace UnityEngine
         /// <summary>Called once per frame after Update and after LateUpdate, and after each fixed step.</summary>
         internal static event Action<float> AfterUpdate, AfterLateUpdate, AfterFixedStep;
         internal static event Action OnReset;
+        /// <summary>Called when a component that is not a MonoBehaviour may have been enabled or disabled (as Unity's OnEnable/OnDisable time).</summary>
+        internal static event Action<Component> ComponentRefreshed;
 
         class InvokeEntry
         {
@@ -108,6 +110,7 @@ namespace UnityEngine
 
         internal static void Refresh(Component c)
         {
+            if (_deferDepth == 0 && !(c is MonoBehaviour) && !c.destroyed && c.go != null) ComponentRefreshed?.Invoke(c);
             if (_deferDepth > 0 || !(c is MonoBehaviour mb) || mb.destroyed || mb.go == null) return;
             var active = mb.go.activeInHierarchy;
             if (active && !mb.awoken)
