@@ -15,10 +15,15 @@ public class Amplitude
 
     public static Amplitude Instance => _instance ?? (_instance = new Amplitude());
 
+    public bool logging;
+    public string ApiKey { get; private set; }
+
+    public void init(string apiKey) => ApiKey = apiKey;
+
     public void logEvent(string eventName)
     {
         Events.Add(eventName);
-        Debug.Log("Amplitude: " + eventName);
+        if (logging) Debug.Log("Amplitude: " + eventName);
     }
 }
 

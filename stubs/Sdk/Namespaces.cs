@@ -1,4 +1,4 @@
-// Stand-in for namespaces of outside SDKs and engine modules that the game only imports: each is made to exist, nothing more.
+// Stand-in for namespaces of outside SDKs that the game only imports: each is made to exist, nothing more.
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
     internal static class SdkNamespaceMarker { }
@@ -10,16 +10,6 @@ namespace Stores
 }
 
 namespace Assets._Project.Scripts.Monkey
-{
-    internal static class SdkNamespaceMarker { }
-}
-
-namespace UnityEngine.Playables
-{
-    internal static class SdkNamespaceMarker { }
-}
-
-namespace UnityEngine.Assertions
 {
     internal static class SdkNamespaceMarker { }
 }
