@@ -59,6 +59,13 @@ static class GameStatics
         }
     }
 
+    static object[] Entries(IDictionary d)
+    {
+        var entries = new List<object>();
+        foreach (DictionaryEntry e in d) entries.Add(e);
+        return entries.ToArray();
+    }
+
     static void Capture()
     {
         var game = typeof(LevelsManager).Assembly;
@@ -74,8 +81,7 @@ static class GameStatics
             {
                 if (f.IsLiteral) continue;
                 var v = f.GetValue(null);
-                object[] items = v is IList l ? l.Cast<object>().ToArray()
-                    : v is IDictionary d ? d.Cast<DictionaryEntry>().Cast<object>().ToArray() : null;
+                object[] items = v is IList l ? l.Cast<object>().ToArray() : v is IDictionary d ? Entries(d) : null;
                 _initial.Add((f, v, items));
             }
         }
