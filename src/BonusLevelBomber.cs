@@ -117,6 +117,7 @@ public class BonusLevelBomber : MonoBehaviour
     {
         yield return new WaitForSeconds(bombingSettings.bombingTime);
         StopCoroutine(_bombing);
+        StopCoroutine(_bombSounding);
         if (_moving != null && _moving.IsPlaying())
             _moving.Kill(false);
         FlyDown();

@@ -119,14 +119,16 @@ public class ChestAndPortalsController : MonoBehaviour {
 
     private void AddCageToGameProgress()
     {
-        // Writes a single-entry map to "DragonCageStatistics" as JSON and replaces whatever string
-        // was stored there. The cage type is queued in cagesToAdd, and "AllKeysCollected" makes
-        // the map entry remove itself.
+        // Sets the "ChestPortalsLevel" entry of the map saved under "DragonCageStatistics",
+        // keeping the other levels' entries. The cage type is queued in cagesToAdd, and
+        // "AllKeysCollected" makes the map entry remove itself.
         List<DragonCageInfo> dragonCages = new List<DragonCageInfo>();
         heartCagePrefab.cageState.isSaved = 1;
         dragonCages.Add(heartCagePrefab.cageState);
 
-        Dictionary<string, List<DragonCageInfo>> dragonCagesByDimension = new Dictionary<string, List<DragonCageInfo>>();
+        string savedCages = PlayerPrefs.GetString("DragonCageStatistics");
+        Dictionary<string, List<DragonCageInfo>> dragonCagesByDimension = (string.IsNullOrEmpty(savedCages) ? null
+            : Tiny.Json.Decode<Dictionary<string, List<DragonCageInfo>>>(savedCages)) ?? new Dictionary<string, List<DragonCageInfo>>();
 
         dragonCagesByDimension["ChestPortalsLevel"] = dragonCages;
         string dragonCage = Tiny.Json.Encode(dragonCagesByDimension, false);

@@ -29,7 +29,7 @@ public class CoinCollectable : Collectable
 
     private void PlayCoinSounds()
     {
-        if (soundIndexToPlay >= CoinsClips.Length-1)
+        if (soundIndexToPlay >= CoinsClips.Length)
         {
             soundIndexToPlay = 0;
         }

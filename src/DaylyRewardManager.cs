@@ -28,7 +28,7 @@ public class DaylyRewardManager : MonoBehaviour
         modalPrefab.waitFroCallFromOutsideToShowmodal = false;
         
 
-        if (CollectedResourcesManager.Instance.CagesCount > 0 || CollectedResourcesManager.Instance.CoinsCount > 0 || CollectedResourcesManager.Instance.GemsCount > 0)
+        if (CollectedResourcesManager.Instance.CagesCount > 0 || CollectedResourcesManager.Instance.coinsToAdd > 0 || CollectedResourcesManager.Instance.gemsToAdd > 0)
         {
             modalPrefab.waitFroCallFromOutsideToShowmodal = true;
             // Removing the handler before adding it keeps a second OnEnable from subscribing it

@@ -22,11 +22,6 @@ public class DragonReminderMessageSystem : MonoBehaviour
     List<GameObject> _objectsToDestroyOnExit = new List<GameObject>();
     event Action ReadyToShowRemind;
 
-    void Start()
-    {
-        ReadyToShowRemind += OnReadyToShowRemind;
-    }
-
     void Awake()
     {
         _costsFIle = Resources.Load("AbilitiesApgradesCosts") as AbilitiesApgradesCosts;
@@ -35,12 +30,14 @@ public class DragonReminderMessageSystem : MonoBehaviour
 
     void OnEnable()
     {
+        ReadyToShowRemind -= OnReadyToShowRemind;
+        ReadyToShowRemind += OnReadyToShowRemind;
         if (PlayerPrefs.GetInt("TutorLevelSelectorComplete", 0) != 1)
             return;
 
         if (CollectedResourcesManager.Instance.CagesCount > 0 ||
-                CollectedResourcesManager.Instance.CoinsCount > 0 ||
-                CollectedResourcesManager.Instance.GemsCount > 0) {
+                CollectedResourcesManager.Instance.coinsToAdd > 0 ||
+                CollectedResourcesManager.Instance.gemsToAdd > 0) {
             
             CoinsFlyUI.OnResourcesFinishedFly -= OnResourcesFinishedFly;
             CoinsFlyUI.OnResourcesFinishedFly += OnResourcesFinishedFly;

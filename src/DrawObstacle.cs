@@ -50,7 +50,7 @@ public class DrawObstacle : MonoBehaviour
     void OnTriggered()
     {
         DrawPanel.ShowHidePanel(true);
-        _curCamSpeed = _levelCamera.CurrentCameraSpeed;
+        _curCamSpeed = _levelCamera.GetTrueCameraSpeed();
         _levelCamera.CurrentCameraSpeed = 0;
         _gestureBehaviour.isEnabled = true;
     }

@@ -16,12 +16,14 @@ public class DropDownStone : MonoBehaviour
 
     void OnEnable()
     {
-        triggerObject.OnTriggered += TriggerObject_OnTriggered;
+        if (triggerObject)
+            triggerObject.OnTriggered += TriggerObject_OnTriggered;
     }
 
     void OnDisable()
     {
-        triggerObject.OnTriggered -= TriggerObject_OnTriggered;
+        if (triggerObject)
+            triggerObject.OnTriggered -= TriggerObject_OnTriggered;
     }
 
     void TriggerObject_OnTriggered()

@@ -158,6 +158,7 @@ public class FireballShootingAbility : AbilityManager
         StopCoroutines();
         _constantShooting = ConstantShooting();
         StartCoroutine(_constantShooting);
+        _isPressed = true;
     }
 
     private void StopCoroutines()

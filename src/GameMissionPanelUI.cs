@@ -147,7 +147,7 @@ public class GameMissionPanelUI : MissionPanelUI {
 		if (!stayUntouchedMission.missionCompleted.gameObject.activeSelf
 			&& stayUntouchedMission.gameObject.activeSelf) {
 			currentTime = Time.realtimeSinceStartup;
-			killAllMission.effect.SetActive(true);
+			stayUntouchedMission.effect.SetActive(true);
 			yield return new WaitForSeconds(0.1f);
 			stayUntouchedMission.missionCompleted.SetActive(UserMissionManager.IsUndamagedCompleted);
 			stayUntouchedMission.missionFailed.SetActive(!stayUntouchedMission.missionCompleted.activeSelf);

@@ -208,7 +208,7 @@ public class GatesUI : MonoBehaviour {
 				_gearIndexesToAddList.Add(index);
 				gearImages[index].gameObject.SetActive(true);
 				gearImages[index].sprite = gearSprites[i];
-				SaveGear(index, i);
+				SaveGear(index, _medalsToAdd[i]);
 			}
 		}
 	}

@@ -81,6 +81,7 @@ public class GoliathController : MonoBehaviour
     int _pickupIndex;
     GameObject _fireballWeaponInCorner;
     private int _currentlyBoxesSpawned;
+    private readonly List<Box> _spawnedBoxes = new List<Box>();
 
     private int _nextPickupIndex;
 
@@ -442,6 +443,9 @@ public class GoliathController : MonoBehaviour
     IEnumerator MakingBoxesInsideClaster()
     {
         var boxCounter = boxInClasterCount;
+        // Boxes that the box-destroying wall removed are gone from the list too.
+        _spawnedBoxes.RemoveAll(b => b == null);
+        _currentlyBoxesSpawned = _spawnedBoxes.Count;
         while (boxCounter != 0 && _currentlyBoxesSpawned < boxesOnScreenMaximalNumber)
         {
             
@@ -465,6 +469,7 @@ public class GoliathController : MonoBehaviour
         instant.transform.localScale = instant.transform.localScale * 2f;
         var box = instant.GetComponent<Box>();
         box.OnObjectPicked += OnBoxDestroyed;
+        _spawnedBoxes.Add(box);
     }
 
     void OnBoxDestroyed(ComboBonusElement thisBox)

@@ -362,7 +362,7 @@ public class IronBossScript : MonoBehaviour
                 if (i - 2 >= 0)
                     minesObjects[i - 2].EnableFlame();
                 else
-                    minesObjects[minesObjects.Count - i - 2].EnableFlame();
+                    minesObjects[minesObjects.Count + i - 2].EnableFlame();
 
                 yield return new WaitForSeconds(flamesBurstCoolDown);
             }

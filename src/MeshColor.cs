@@ -14,7 +14,7 @@ public class MeshColor : MonoBehaviour {
 				prevColor = mf.sharedMesh.colors32[0];
 			} else {
 				color = Color.cyan;
-				color.a = 255;
+				color.a = 1;
 				prevColor = color;
 			}
 		}

@@ -49,7 +49,7 @@ public class MonkeyPlacer : MonoBehaviour
 
     private void DamageListenerOnTriggered()
     {
-        if (hp >= damageTakenFromPlayer)
+        if (hp > damageTakenFromPlayer)
         {
             hp -= damageTakenFromPlayer;
             healthBar.fillAmount = hp / _maxHp;

@@ -40,7 +40,10 @@ public class MonkeyThatSitsOnTower : MonoBehaviour
             ChangeHealth(10);
         else if (other.CompareTag("Shield") && !isNoDamageFromShield)
         {
-            ChangeHealth(other.GetComponent<ShieldAbility>().damage);
+            if (other.GetComponent<ShieldAbility>())
+                ChangeHealth(other.GetComponent<ShieldAbility>().damage);
+            else if (other.GetComponent<ShieldSattelite>())
+                ChangeHealth(other.GetComponent<ShieldSattelite>().damage);
         }
         else if (other.CompareTag("Bullet"))
         {

@@ -42,6 +42,7 @@ public class MonkeyTower : MonoBehaviour
         shotObstacle.OnWakeUp -= ShotObstacleOnWakeUp;
         monkey.Damaged -= MonkeyOnDamaged;
         monkey.Death -= MonkeyOnDeath;
+        monkey.OnIcedState -= OnIceState;
     }
 
     private void ShotObstacleOnShot()

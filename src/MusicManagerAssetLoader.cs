@@ -49,7 +49,7 @@ public class MusicManagerAssetLoader: MonoBehaviour
         musicManager = MusicManagerAsset;
     }
 
-    void OnDestory()
+    void OnDestroy()
     {
         s_isInit = false;
     }

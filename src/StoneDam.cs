@@ -25,7 +25,7 @@ public class StoneDam : MonoBehaviour {
 	private void CamStopTrig_OnTriggered ()
 	{
 		// Saved for the collision handler to restore; until this runs the field holds 0.
-		_prevSpeed = _cam.CurrentCameraSpeed;
+		_prevSpeed = _cam.GetTrueCameraSpeed();
 		_cam.CurrentCameraSpeed = 0;
 	}
 

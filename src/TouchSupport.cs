@@ -151,7 +151,7 @@ public class TouchSupport : MonoBehaviour, IPointerUpHandler, IDragHandler, IPoi
     public void OnDrag(PointerEventData eventData)
     {
         if (_controllAreaPressed)
-            tapPostion = eventData.pressPosition;
+            tapPostion = eventData.position;
     }
 
     public void OnPointerClick(PointerEventData eventData)

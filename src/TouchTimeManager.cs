@@ -24,7 +24,7 @@ public class TouchTimeManager : MonoBehaviour {
     {
         if (!enableTouchListening) { return; }
         if (_isTouchListeningBlocked) return;
-        if ((!BoosterManager.Instance.IsFireWaveUnlocked && !BoosterManager.Instance.IsFireWaveUnlocked) ||
+        if ((!BoosterManager.Instance.IsFuryUnlocked && !BoosterManager.Instance.IsFireWaveUnlocked) ||
             BoosterManager.Instance.FuryCharges == 0 && BoosterManager.Instance.FireWaveCharges == 0)
         {
             TouchSupport.ControlAreaTouchedUntouched -= TouchSupport_ControlAreaTouchedUntouched;

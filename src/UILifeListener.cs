@@ -89,7 +89,7 @@ public class UILifeListener : MonoBehaviour
 
     void HeartPlus()
     {
-        if (_shieldHeartCount <= _shieldHeartIndex && HeartsFronts.Count > _heartIndex)
+        if (_shieldHeartCount <= _shieldHeartIndex && HeartsFronts.Count > _heartIndex + 1)
         {
             HeartsFronts[_heartIndex + 1].SetActive(true);
             _heartIndex++;
