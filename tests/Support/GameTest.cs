@@ -39,6 +39,26 @@ public abstract class GameTest : IDisposable
         return go.AddComponent<T>();
     }
 
+    /// <summary>A UI element: a GameObject with a RectTransform.</summary>
+    protected static T Ui<T>(string name = null, Transform parent = null) where T : Component
+    {
+        var go = new GameObject(name ?? typeof(T).Name, typeof(RectTransform));
+        if (parent != null) go.transform.SetParent(parent, false);
+        return go.AddComponent<T>();
+    }
+
+    /// <summary>The loader every scene holds, through which sounds are looked up by name; its
+    /// MusicManager lists no clips, so the game's sounds play silent.</summary>
+    protected static MusicManagerAssetLoader Sounds()
+    {
+        var loader = new GameObject("MusicManagerAssetLoader");
+        loader.SetActive(false);
+        var sounds = loader.AddComponent<MusicManagerAssetLoader>();
+        sounds.MusicManagerAsset = ScriptableObject.CreateInstance<MusicManager>();
+        loader.SetActive(true);
+        return sounds;
+    }
+
     protected static string ActiveScene => SceneManager.GetActiveScene().name;
 }
 
