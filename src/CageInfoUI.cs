@@ -26,7 +26,8 @@ public enum CageType
 
     MASTER_ELECTRO_DURATION,
     MASTER_ELECTRO_POWER,
-    WARRIOR_ELECTRO
+    WARRIOR_ELECTRO,
+    EMPTY
 }
 
 [System.Serializable]

@@ -177,7 +177,7 @@ public class DragonReminderMessageSystem : MonoBehaviour
         for (int i = 0; i < allSavedCages.Count; i++) {
             for (int j = 0; j < _reminders.Length; j++) {
                 if (allSavedCages[i].cageType == _reminders[j].cageType) {
-                    if (allSavedCages[i].isOpened != 1 && _reminders[j].reminderType == ReminderType.OLD) {
+                    if (allSavedCages[i].isOpened != 1 && _reminders[j].reminderType == ReminderType.OPEN_CAGE) {
                         indexes.Add(j);
                     }
                     if (allSavedCages[i].isOpened == 1 && _reminders[j].reminderType == ReminderType.MAKE_UPGRADE) {

@@ -27,6 +27,7 @@ public class DropZone : MonoBehaviour, IDropHandler
         DraggableCage.OnCagePickedUp += OnCagePickedUp;
         DraggableCage.OnCageDroppedDown += OnCageDroppedDown;
         CageInventoryUI.OnInventoryIsInited += OnInventoryIsInited;
+        CageInventoryUIFirstMountain.OnInventoryIsInited += OnInventoryIsInited;
         VerticalScrollRectSnap.OnStartDragFinished += OnStartDragFinished;
     }
 
@@ -41,6 +42,7 @@ public class DropZone : MonoBehaviour, IDropHandler
         DraggableCage.OnCageDroppedDown -= OnCageDroppedDown;
 
         CageInventoryUI.OnInventoryIsInited -= OnInventoryIsInited;
+        CageInventoryUIFirstMountain.OnInventoryIsInited -= OnInventoryIsInited;
 
         VerticalScrollRectSnap.OnStartDragFinished -= OnStartDragFinished;
     }

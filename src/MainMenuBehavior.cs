@@ -151,6 +151,10 @@ public class MainMenuBehavior : MonoBehaviour
         yield return new WaitForSeconds(transition.outAnimation.length);
         homeHillPanel.SetActive(enableHill);
         levelSelectorPanel.SetActive(!enableHill);
+        if (!enableHill && OnLevelSelectorOpened != null)
+        {
+            OnLevelSelectorOpened();
+        }
         transition.InAnimation();
     }
 

@@ -394,7 +394,7 @@ public class MiniGameUiPanel : MonoBehaviour
 
     private void AdsError()
     {
-        InAppManager.Instance.ShowAdsErrorPanel();
+        InAppManager.Instance.ShowAdsErrorPanel(null);
     }
 
     private void ResetAfterAdsFunction()

@@ -121,7 +121,7 @@ public class PositiveLevelEndUI : MonoBehaviour
 
     void UpdatedCollectables()
     {
-        if (resource == ResourceToAdd.Coin)
+        if (resource == ResourceToAdd.COINS)
         {
             Collectable.CoinsColleceted += resourceQuantity;
         }
