@@ -54,6 +54,7 @@ public class LevelCamera : MonoBehaviour
 
         NewTeleport.OnTeleportEntered += OnEntered;
         CameraSpeedTrigger.OnCameraSpeedChanged += OnCameraSpeedChanged;
+        CameraSpeedPickUp.OnCameraSpeedChanged += OnCameraSpeedChanged;
         CharacterStartState.OnStartStateFinished += OnStartStateFinished;
 
         Character.OnCharacterHitted += OnCharacterHitted;
@@ -67,6 +68,7 @@ public class LevelCamera : MonoBehaviour
     {
         NewTeleport.OnTeleportEntered -= OnEntered;
         CameraSpeedTrigger.OnCameraSpeedChanged -= OnCameraSpeedChanged;
+        CameraSpeedPickUp.OnCameraSpeedChanged -= OnCameraSpeedChanged;
         CharacterStartState.OnStartStateFinished -= OnStartStateFinished;
 
         Character.OnCharacterHitted -= OnCharacterHitted;

@@ -20,6 +20,21 @@ public class TouchTimeManager : MonoBehaviour {
     bool isGameOnPaseFromMenu = false;
 
     bool _allAmmoIsWaisted = false;
+
+    void OnEnable()
+    {
+        TouchSupport.ControlAreaTouchedUntouched += TouchSupport_ControlAreaTouchedUntouched;
+        CharacterBoostersCanvas.BoosterActivated += CharacterBoostersOnBoosterActivated;
+        GameMenuBehavior.Paused += GameMenuBehaviorOnPaused;
+    }
+
+    void OnDisable()
+    {
+        TouchSupport.ControlAreaTouchedUntouched -= TouchSupport_ControlAreaTouchedUntouched;
+        CharacterBoostersCanvas.BoosterActivated -= CharacterBoostersOnBoosterActivated;
+        GameMenuBehavior.Paused -= GameMenuBehaviorOnPaused;
+    }
+
     void TouchSupport_ControlAreaTouchedUntouched(bool touched)
     {
         if (!enableTouchListening) { return; }

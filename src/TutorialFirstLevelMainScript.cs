@@ -109,7 +109,7 @@ public class TutorialFirstLevelMainScript : MonoBehaviour
 
     private void CharacterOnAbilityChanged(AbilityManager.ActiveAbilities activeAbilities)
     {
-	    if (activeAbilities != AbilityManager.ActiveAbilities.Staff)
+	    if (activeAbilities != AbilityManager.ActiveAbilities.FireBall)
 		    return;
 			
         Character.OnAbilityChanged -= CharacterOnAbilityChanged;

@@ -1,0 +1,27 @@
+/*
+ * The ring-of-fire button of the in-level booster window (on CharacterBoostersCanvas, whose button
+ * calls OnButtonClick): Activated tells the canvas a charge is spent, ButtonClick sets the ring of
+ * fire and the companion dragons off.
+ */
+using System;
+using UnityEngine;
+
+public class RingOfFireBooster : MonoBehaviour
+{
+    public static event Action ButtonClick;
+
+    public event Action Activated;
+
+    public void OnButtonClick()
+    {
+        if (Activated != null)
+        {
+            Activated();
+        }
+
+        if (ButtonClick != null)
+        {
+            ButtonClick();
+        }
+    }
+}
