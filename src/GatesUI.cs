@@ -83,13 +83,12 @@ public class GatesUI : MonoBehaviour {
 	}
 	
 	private void Start() {
+		_isCanMakeFlyes = true;
 		if (IsAllMedalsCollected) {
 			return;
 		}
 		LoadGear();
 		LoadMedalsOnBackGroundIfCollectedInLevel();
-		
-		_isCanMakeFlyes = true;
 	}
 	
 	//===================================================================

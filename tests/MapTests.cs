@@ -240,7 +240,7 @@ public class MapTests : GameTest
     }
 
     // J6 with the gates already full on arrival: the level's loot should still fly.
-    [Fact(Skip = "fault: src/GatesUI.cs:86-88 Start returns before _isCanMakeFlyes = true when every medal is in, so UpdateGates never raises OnAllMedalsAttached: CoinsFlyUI never flies the loot nor raises OnResourcesFinishedFly")]
+    [Fact]
     public void LootFliesWhenTheGatesAreAlreadyFull()
     {
         SaveMedals(MapScene.Gears);
