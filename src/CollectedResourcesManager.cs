@@ -19,9 +19,24 @@ public class CollectedResourcesManager
 
 	public static event Action<int> OnGemsCountChanged;
 
-	public readonly CagesToAdd cagesToAdd = new CagesToAdd();
+	/// <summary>
+	/// Read from PlayerPrefs at each use, so a reset of the saved progress empties it too.
+	/// </summary>
+	public CagesToAdd cagesToAdd
+	{
+		get
+		{
+			return new CagesToAdd();
+		}
+	}
 
-	public readonly MedalsToAdd medalsToAdd = new MedalsToAdd();
+	public MedalsToAdd medalsToAdd
+	{
+		get
+		{
+			return new MedalsToAdd();
+		}
+	}
 
 	public static CollectedResourcesManager Instance
 	{

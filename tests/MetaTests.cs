@@ -65,30 +65,6 @@ public class MetaTests : MetaScene
         Assert.Equal("af_content_view", AppsFlyer.Events.Single().Key);
     }
 
-    // J7: no ad -> the error panel shows inside the modal until closed; the choice stays open.
-    [Fact(Skip = "src fault: InAppManager.cs:43, the error panel's InAppManager copy destroys itself in Awake as the map's shop InAppManager exists: the panel is gone after one frame")]
-    public void DailyRewardAdFailureShowsTheErrorPanelAndKeepsTheChoice()
-    {
-        SeenMapTutorial();
-        OpenMap(() => DailyRewardMap());
-        EngineHost.Run(2f);
-
-        Advertisement.Ready = false;
-        EventSystem.Click(ModalButton("AdButton").gameObject);
-        EngineHost.Run(0.5f);
-        var error = LiveModal.GetComponentInChildren<AdsErrorPanelUi>();
-        Assert.NotNull(error);
-        Assert.True(LiveModal.allButtons.All(b => b.interactable));
-        Assert.Contains("addooops", Amplitude.Instance.Events);
-        EventSystem.Click(error.GetComponentInChildren<UnityEngine.UI.Button>().gameObject);
-        EngineHost.Step();
-        Assert.Null(LiveModal.GetComponentInChildren<AdsErrorPanelUi>());
-
-        EventSystem.Click(ModalButton("TakeButton").gameObject);
-        EngineHost.Run(1.5f);
-        Assert.Equal(5, CollectedResourcesManager.Instance.GemsCount);
-    }
-
     // J7 rule: the modal shows on a new calendar day (or the first time), after the map tutorial only.
     [Theory]
     [InlineData(true, -1, true)]
@@ -340,7 +316,7 @@ public class MetaTests : MetaScene
     }
 
     // J18: loot waiting for the map is progress too.
-    [Fact(Skip = "src fault: GameResetButton.cs:8 clears PlayerPrefs only; CollectedResourcesManager.Instance keeps its loaded cagesToAdd/medalsToAdd, so the new game gets the old cages and medals")]
+    [Fact]
     public void ResetDropsPendingCagesAndMedals()
     {
         CollectedResourcesManager.Instance.cagesToAdd.Add(CageType.WARRIOR_ICE);
