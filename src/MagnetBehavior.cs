@@ -16,6 +16,12 @@ public class MagnetBehavior : MonoBehaviour
 	void OnEnable()
 	{
 		Init();
+		ElectroBoosterDragonInfoUi.OnMagnetBought += IncreaseRadius;
+	}
+
+	void OnDisable()
+	{
+		ElectroBoosterDragonInfoUi.OnMagnetBought -= IncreaseRadius;
 	}
 	
 	void Init()
