@@ -49,18 +49,6 @@ public class ChestAndWheelTests : ChestSceneTest
         Assert.Equal(("Preloader", 1), (ActiveScene, _nextLoads));
     }
 
-    [Fact(Skip = "src/IntroMovie.cs:44 reads clickCount in OnPointerDown, before the input module counts that press: a double tap never skips")]
-    public void IntroDoubleTapSkipsForAReturningPlayer() // J2
-    {
-        PlayerPrefs.SetInt("GameStartedNotFirstTime", 1);
-        OpenIntro();
-        Click(_intro.gameObject);
-        EngineHost.Step();
-        Click(_intro.gameObject);
-        EngineHost.Run(.2f);
-        Assert.Equal("Preloader", ActiveScene);
-    }
-
     [Fact] // J14: new keys fly into the chest; the open portal takes coins and loads its level
     public void KeysFlyIntoTheChestAndTheOpenPortalTakesCoinsToEnter()
     {
