@@ -144,7 +144,9 @@ public class DraggableCage : MonoBehaviour, IDragHandler, IPointerDownHandler, I
 
         GetComponent<Transform>().GetComponent<Animator>().enabled = false;
 
-        Transform dragonParent = CageInventoryUI.Instance.GetPositionOfDragonPlaceOnHill(cageInfo.cageType);
+        Transform dragonParent = CageInventoryUI.Instance
+            ? CageInventoryUI.Instance.GetPositionOfDragonPlaceOnHill(cageInfo.cageType)
+            : CageInventoryUIFirstMountain.Instance.GetPositionOfDragonPlaceOnHill(cageInfo.cageType);
         _dragonHillInfoUI = dragonParent.GetComponent<DragonHillInfoUI>();
 
         Animator dragonAnimator = dragonToMove.GetComponentInChildren<Animator>();

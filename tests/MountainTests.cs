@@ -141,7 +141,7 @@ public class MountainTests : MountainTest
         Assert.InRange(Left(m.Smith), 3595, 3600);
     }
 
-    [Fact(Skip = "DraggableCage.MoveToLevel (src/DraggableCage.cs:147) uses CageInventoryUI.Instance, null in the first mountain: the opened dragon never reaches its slot")]
+    [Fact]
     public void FirstMountainOpenedDragonFliesToItsSlot() // J9, first mountain
     {
         var m = BuildMountain(true, CageType.MASTER_ADS_REVIVE);
