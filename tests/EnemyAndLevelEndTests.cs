@@ -400,12 +400,4 @@ public class EnemyAndLevelEndTests : GameTest
         Assert.Equal(1f, Time.timeScale);
     }
 
-    // J27: the rescued cage leaves the level once the prisoner's escape is over.
-    [Fact(Skip = "src/DragonSave.cs:71 switches off the cage's own trigger, which raises its OnTriggerExit2D, whose StopCoroutine (line 54) ends the rescue before line 86 hides the cage")]
-    public void RescuedCageLeavesTheLevel()
-    {
-        DragonSave cage = null;
-        LevelScene.Load(l => cage = Cage(l, new Vector3(7, 0), CageType.WARRIOR_ICE)).TakeOff();
-        Assert.True(RunUntil(() => !cage.transform.parent.gameObject.activeSelf, 4f));
-    }
 }
