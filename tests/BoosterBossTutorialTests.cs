@@ -55,7 +55,6 @@ public class BoosterBossTutorialTests : GameTest
     [Theory]
     [InlineData(true, 0)]
     [InlineData(false, 1)]
-    [InlineData(false, 0, Skip = "TouchTimeManager.cs:43 counts fury and fire-wave charges only: with ice charges alone the window never opens")]
     public void RingBoosterHitsTheMonkeysOnScreen(bool fire, int fury)
     {
         PlayerPrefs.SetInt(PlayerPrefsKeys.FireWaveUnlocked, 1);
