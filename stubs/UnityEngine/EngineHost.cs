@@ -665,7 +665,8 @@ namespace UnityEngine
                         if (!mb.destroyed) Message(mb, message, arg, true);
         }
 
-        /// <summary>Forgets every object, coroutine, scene, setting and saved value, like a new start of the player.</summary>
+        /// <summary>Forgets every object, coroutine, scene, setting and saved value, like a new start of the
+        /// player, and seeds Random the same each time so that runs repeat.</summary>
         public static void Reset()
         {
             foreach (var go in _objects.ToList()) { foreach (var c in go.components) c.destroyed = true; go.destroyed = true; }
@@ -681,6 +682,7 @@ namespace UnityEngine
             SceneManager.Reset();
             PlayerPrefs.Reset();
             Debug.Reset();
+            Random.InitState(0);
             OnReset?.Invoke();
         }
     }
