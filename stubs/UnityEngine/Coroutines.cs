@@ -9,7 +9,7 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { None, Frame, Scaled, Realtime, EndOfFrame, Fixed, Child, Async, Custom }
+        internal enum Wait { None, Frame, Scaled, EndOfFrame, Fixed, Child, Async, Custom }
 
         internal MonoBehaviour owner;
         internal IEnumerator routine;

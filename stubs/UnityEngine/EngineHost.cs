@@ -175,8 +175,6 @@ namespace UnityEngine
             return found;
         }
 
-        internal static bool HasMethod(object target, string name) => FindMethods(target.GetType(), name).Length > 0;
-
         /// <summary>Calls target's method by name as Unity sends a message; an IEnumerator result runs as a coroutine.</summary>
         internal static bool Message(object target, string name, object arg, bool allowArg)
         {
