@@ -177,7 +177,7 @@ public class Character : MonoBehaviour
         }
         else
         {
-            hp = Mathf.Max(hp, -currentHp);
+            hp = -1;
             currentHp += hp;
         }
 

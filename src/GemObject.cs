@@ -4,6 +4,7 @@ public class GemObject : MonoBehaviour
 {
     public virtual void OnTriggerEnter2D(Collider2D other)
     {
+        Collectable.GemsCollected++;
         gameObject.SetActive(false);
     }
 }

@@ -13,7 +13,7 @@ public class LevelEndPickUp : MonoBehaviour
         LevelEndAnimationEvents.OnKillAllCompleted += EnableKillAll;
         LevelEndAnimationEvents.OnShieldCompleted += EnableShield;
 
-        GameMissionPanelUI.OnBadKillAllCallback += EnableBadSaveAll;
+        GameMissionPanelUI.OnBadSaveAllCallback += EnableBadSaveAll;
         GameMissionPanelUI.OnBadShieldCallback += EnableShield;
     }
 
@@ -23,7 +23,7 @@ public class LevelEndPickUp : MonoBehaviour
         LevelEndAnimationEvents.OnKillAllCompleted -= EnableKillAll;
         LevelEndAnimationEvents.OnShieldCompleted -= EnableShield;
 
-        GameMissionPanelUI.OnBadKillAllCallback -= EnableBadSaveAll;
+        GameMissionPanelUI.OnBadSaveAllCallback -= EnableBadSaveAll;
         GameMissionPanelUI.OnBadShieldCallback -= EnableShield;
     }
 

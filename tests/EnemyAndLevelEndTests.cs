@@ -325,7 +325,8 @@ public class EnemyAndLevelEndTests : GameTest
     }
 
     // J28 rules (mend): the untouched mission's result lights its own step; a hit fails it: no medal, the pedestal's
-    // shield shows broken, and a level that asks for every mission then offers only the restart.
+    // shield shows broken, and a level that asks for every mission then offers only the restart; a failed kill-all
+    // leaves the save-all medal alone.
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
@@ -335,7 +336,8 @@ public class EnemyAndLevelEndTests : GameTest
         End end = null;
         var s = LevelScene.Load(l =>
         {
-            Missions(untouched: true);
+            Missions(kill: hit, untouched: true);
+            if (hit) Monkey<MonkeyBehaviour>(l, new Vector3(4, 4));
             end = LevelEnd(l, 10f);
             end.ui.proceeedOnlyIfAllMissionsDone = true;
         });
@@ -344,7 +346,8 @@ public class EnemyAndLevelEndTests : GameTest
         Assert.True(RunUntil(() => end.restart.activeSelf, 15f));
         var untouched = end.results.stayUntouchedMission;
         Assert.True(untouched.effect.activeSelf);
-        Assert.False(end.results.killAllMission.effect.activeSelf);
+        Assert.Equal(hit, end.results.killAllMission.effect.activeSelf);
+        Assert.False(end.medals.badSaveAllObject.activeSelf); // a failed kill-all is not a failed save-all
         Assert.Equal((!hit, hit), (untouched.missionCompleted.activeSelf, untouched.missionFailed.activeSelf));
         Assert.Equal(hit ? 0 : 1, Bank.medalsToAdd.Count);
         Assert.Equal(hit ? "Unbrecable_bad" : "Unbrecable", end.medals.shieldObject.GetComponent<Animator>().CurrentState());

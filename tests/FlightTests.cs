@@ -182,7 +182,8 @@ public class FlightTests : GameTest
         Assert.Equal(1, ended);
     }
 
-    // J24: coins of a group counted on the HUD; the last one's combo bonus flies to the counter with their total; the magnet pulls coins in.
+    // J24: coins of a group counted on the HUD; the last one's combo bonus flies to the counter with their total; the magnet pulls coins in;
+    // gems taken are counted (mend).
     [Fact]
     public void CoinsComboAndMagnetFillTheCounter()
     {
@@ -211,6 +212,11 @@ public class FlightTests : GameTest
         Put<CoinCollectable>(s, new Vector3(0, 2.5f)).gameObject.layer = GameLayers.COLLECTABLESLayer;
         EngineHost.Run(1f);
         Assert.Equal("7", s.coins.text);
+
+        Put<BlueGem>(s, Vector3.zero);
+        Put<RedGem>(s, Vector3.zero);
+        EngineHost.Run(0.2f);
+        Assert.Equal("2", s.gems.text);
     }
 
     // J25: a hazard that keeps touching takes one heart per invulnerability; the last kills once, pauses time,
@@ -294,16 +300,17 @@ public class FlightTests : GameTest
         Assert.False(s.revivePanel.activeSelf);
     }
 
-    // J25 rule (mend): a heavy hit then heals up to the last heart show every heart and don't throw.
+    // J25 rule (mend): a heavy hit takes one heart, as the HUD shows it; heals up to the last heart show every heart.
     [Fact]
-    public void HealsUpToTheLastHeartShowEveryHeart()
+    public void HeavyHitTakesOneHeartAndHealsShowEveryHeart()
     {
         PlayerPrefs.SetInt(CageType.MASTER_HEART_1.ToString(), LevelScene.HeartSlots);
         var s = LevelScene.Load();
         s.TakeOff();
         Monkey(s, Vector3.zero).monkeyDamage = 2;
         EngineHost.Run(2f);
-        Assert.Equal(LevelScene.HeartSlots - 2, s.dragon.currentHp);
+        Assert.Equal(LevelScene.HeartSlots - 1, s.dragon.currentHp);
+        Assert.Equal(LevelScene.HeartSlots - 1, Shown(s));
         Put<LifePlus>(s, Vector3.zero);
         Put<LifePlus>(s, Vector3.zero);
         EngineHost.Run(0.5f);
