@@ -21,6 +21,12 @@ public class CharacterBoostersCanvas : MonoBehaviour
     
     public static event Action<float> BoosterActivated; 
 
+    void Start()
+    {
+        _positionUpdate = UpdatePosition();
+        StartCoroutine(_positionUpdate);
+    }
+
     void OnEnable()
     {
         _furyButtonUi = furyBoostParent.GetComponent<BoosterButtonUi>();

@@ -40,7 +40,7 @@ public class TouchTimeManager : MonoBehaviour {
         if (!enableTouchListening) { return; }
         if (_isTouchListeningBlocked) return;
         if ((!BoosterManager.Instance.IsFuryUnlocked && !BoosterManager.Instance.IsFireWaveUnlocked) ||
-            BoosterManager.Instance.FuryCharges == 0 && BoosterManager.Instance.FireWaveCharges == 0)
+            BoosterManager.Instance.FuryCharges == 0 && BoosterManager.Instance.FireWaveCharges == 0 && BoosterManager.Instance.IceWaveCharges == 0)
         {
             TouchSupport.ControlAreaTouchedUntouched -= TouchSupport_ControlAreaTouchedUntouched;
             CharacterBoostersCanvas.BoosterActivated -= CharacterBoostersOnBoosterActivated;
@@ -153,7 +153,7 @@ public class TouchTimeManager : MonoBehaviour {
         }
         else
         {
-            if (BoosterManager.Instance.FuryCharges>0 || BoosterManager.Instance.FireWaveCharges>0)
+            if (BoosterManager.Instance.FuryCharges>0 || BoosterManager.Instance.FireWaveCharges>0 || BoosterManager.Instance.IceWaveCharges>0)
             {
                 SlowTime(true);
             }

@@ -31,7 +31,8 @@ public class BoosterBossTutorialTests : GameTest
         s.Eat();
     }
 
-    // J31 (mend): with fury alone unlocked, the lifted finger slows time and opens the window; fury spends its charge, time runs again.
+    // J31 (mend): with fury alone unlocked, the lifted finger slows time and opens the window by the dragon; fury spends its charge,
+    // time runs again.
     [Fact]
     public void LiftedFingerOpensTheFuryWindow()
     {
@@ -41,6 +42,7 @@ public class BoosterBossTutorialTests : GameTest
         BoosterManager.Instance.FuryCharges = 1;
         s.TakeOff();
         LiftFinger(s);
+        Assert.Equal(s.dragon.transform.position, w.transform.position); // the window keeps by the dragon
         Assert.True(w.furyBoostParent.activeSelf && w.panelWithText.activeSelf);
         Assert.False(w.ringOfFireBoostParent.activeSelf);
         Assert.InRange(Time.timeScale, 0.25f, 0.5f);
@@ -51,11 +53,12 @@ public class BoosterBossTutorialTests : GameTest
         Assert.False(w.furyBoostParent.activeSelf || w.panelWithText.activeSelf);
     }
 
-    // J31: a ring from the window hits the monkeys on screen, spends its charge, and the companion dragon goes off in rage.
+    // J31 (mend): its charges alone open the window; a ring from it hits the monkeys on screen, spends its charge, and the
+    // companion dragon goes off in rage.
     [Theory]
-    [InlineData(true, 0)]
-    [InlineData(false, 1)]
-    public void RingBoosterHitsTheMonkeysOnScreen(bool fire, int fury)
+    [InlineData(true)]
+    [InlineData(false)]
+    public void RingBoosterHitsTheMonkeysOnScreen(bool fire)
     {
         PlayerPrefs.SetInt(PlayerPrefsKeys.FireWaveUnlocked, 1);
         CharacterBoostersCanvas w = null;
@@ -72,7 +75,7 @@ public class BoosterBossTutorialTests : GameTest
             monkey.monkeyAnimator = monkey.gameObject.AddComponent<Animator>();
             monkey.monkeyAnimator.AddBehaviour("Die", ScriptableObject.CreateInstance<DisableMonkey>());
         });
-        var b = BoosterManager.Instance.With(m => { m.FireWaveCharges = fire ? 1 : 0; m.IceWaveCharges = fire ? 0 : 1; m.FuryCharges = fury; });
+        var b = BoosterManager.Instance.With(m => { m.FireWaveCharges = fire ? 1 : 0; m.IceWaveCharges = fire ? 0 : 1; });
         Companions.ActivateNewDragon(); // the companion bought on the booster panel joins
         s.TakeOff();
         LiftFinger(s);
