@@ -13,7 +13,6 @@ public class DrawObstacle : MonoBehaviour
 
     void OnEnable()
     {
-        GestureBehaviour.OnRecognition += OnGestureRecognition;
         trigger.OnTriggered += OnTriggered;
         _levelCamera = FindObjectOfType<LevelCamera>();
         _gestureBehaviour = FindObjectOfType<GestureBehaviour>();
@@ -49,6 +48,7 @@ public class DrawObstacle : MonoBehaviour
 
     void OnTriggered()
     {
+        GestureBehaviour.OnRecognition += OnGestureRecognition;
         DrawPanel.ShowHidePanel(true);
         _curCamSpeed = _levelCamera.GetTrueCameraSpeed();
         _levelCamera.CurrentCameraSpeed = 0;

@@ -238,24 +238,29 @@ public class BoosterBossTutorialTests : GameTest
         Assert.Equal(bombed, heard.Count);
     }
 
-    // J34 (mend): the obstacle stops the camera and opens the draw panel; the gesture drawn clears it and the camera
-    // flies on at its true speed, not at the sped-up one.
+    // J34 (mend): the obstacle stops the camera and opens the draw panel; the gesture drawn clears it, not the next
+    // obstacle asking the same gesture, and the camera flies on at its true speed, not at the sped-up one.
     [Fact]
     public void DrawnGestureClearsTheObstacle()
     {
-        DrawObstacle o = null;
+        DrawObstacle o = null, next = null;
         DrawPanel p = null;
         GestureBehaviour g = null;
+        DrawObstacle Obstacle(LevelScene l, float x)
+        {
+            var d = Add<SpriteRenderer>().gameObject.AddComponent<DrawObstacle>();
+            d.iconSprite = d.GetComponent<SpriteRenderer>();
+            d.gesturePrefab = Add<GesturePrefab>().With(v => v.gestureName = "V");
+            d.trigger = Trigger(Ahead(l, x));
+            d.trigger.GetComponent<BoxCollider2D>().size = new Vector2(1, 20);
+            return d;
+        }
         var s = LevelScene.Load(l =>
         {
             p = Add<DrawPanel>().With(d => d.panel = Go("DrawPanel", d.transform, false));
             g = Add<GestureBehaviour>();
             g.AddTemplate("V", new Vector2(0, 1), new Vector2(0.5f, 0), new Vector2(1, 1));
-            o = Add<SpriteRenderer>().gameObject.AddComponent<DrawObstacle>();
-            o.iconSprite = o.GetComponent<SpriteRenderer>();
-            o.gesturePrefab = Add<GesturePrefab>().With(v => v.gestureName = "V");
-            o.trigger = Trigger(Ahead(l, 22));
-            o.trigger.GetComponent<BoxCollider2D>().size = new Vector2(1, 20);
+            (o, next) = (Obstacle(l, 22), Obstacle(l, 60));
         });
         s.TakeOff();
         EventSystem.PointerDown(s.touch.gameObject, new Vector2(500, 500));
@@ -267,6 +272,7 @@ public class BoosterBossTutorialTests : GameTest
         g.Draw(new Vector2(0, 10), new Vector2(2, 5), new Vector2(5, 0.5f), new Vector2(8, 5), new Vector2(10, 10));
         Step();
         Assert.False(p.panel.activeSelf || o != null);
+        Assert.True(next != null); // the next obstacle asking the same gesture waits to be reached
         Assert.Equal(5f, s.rig.GetTrueCameraSpeed());
     }
 
