@@ -1,5 +1,6 @@
 /*
- * Flies a loot image (coin, gem or cage) when enabled. After delayTime it goes in duration seconds
+ * Flies a loot image (coin, gem or cage) when first enabled; BeginMove flies it again for the next
+ * prize (a re-shown mover does not start on its own). After delayTime it goes in duration seconds
  * along a curved path with a random bend to targetPos (or to nextPos when it has no targetPos) and
  * raises OnFirstStepRiched. When it has both, it then goes straight on to nextPos in duration
  * seconds; OnSecondStepRiched is raised when the whole flight is over.
@@ -20,7 +21,7 @@ public class ResourceRandomPathMoveUI : MonoBehaviour
     public event Action OnFirstStepRiched;
     public event Action OnSecondStepRiched;
 
-    private void OnEnable()
+    private void Start()
     {
         BeginMoveWithPathRebuilding();
     }

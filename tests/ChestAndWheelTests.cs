@@ -202,7 +202,7 @@ public class ChestAndWheelTests : ChestSceneTest
         EngineHost.Run(.1f);
     }
 
-    [Fact] // J15: at the level end the arrow wins coins; closing adds them to the level's loot
+    [Fact] // J15: at the level end the arrow wins coins, an ad's arrow more (mend: counted once); closing adds them to the level's loot
     public void LevelEndWheelShotWinsCoinsForTheLevelLoot()
     {
         OpenWheelScene("level_A1.1");
@@ -217,10 +217,18 @@ public class ChestAndWheelTests : ChestSceneTest
         Assert.Equal("200", WheelUi.coinsStandingPrize.numberText.text);
         Assert.True(WheelUi.adsPanel.activeSelf);
 
+        Click(WheelUi.adsButton.gameObject); // an ad's arrow: its prize flies once more and is counted once
+        EngineHost.Step();
+        Wheel.bowAnimator.GetComponent<MiniGameBow>().OnRefreshed(); // the refresh clip's event
+        Click(WheelUi.shotButton);
+        Assert.True(EngineHost.RunUntil(() => WheelUi.closeButton.activeSelf, 5f));
+        EngineHost.Run(1f);
+        Assert.Equal("400", WheelUi.coinsStandingPrize.numberText.text);
+
         Click(WheelUi.closeButton);
         Assert.True(WheelUi.lvlEndPanel.activeInHierarchy);
         Assert.True(Wheel.barabAnimator.IsTriggerSet("out"));
-        Assert.True(EngineHost.RunUntil(() => Wallet.coinsToAdd == 250, 3f));
+        Assert.True(EngineHost.RunUntil(() => Wallet.coinsToAdd == 450, 3f));
         Assert.Contains("level_A1.1", Wheel.levelEndArrow.GetWaistedArrowsLevelsNamesList());
     }
 
