@@ -304,13 +304,13 @@ public class BoosterManagerUI : MonoBehaviour
 
     private void HookUpOnBuyFinishedEventForAppearNewCompanion(BoosterDragonInfoUi clickedBooster)
     {
+        if (_dragonBoosterBuyFinishedListener != null)
+        {
+            BoosterManager.BuyFinished -= _dragonBoosterBuyFinishedListener.OnBoosterBuyFinished;
+        }
+
         if (clickedBooster == fireDragonInfoUi || clickedBooster == iceDragonInfoUi)
         {
-            if (_dragonBoosterBuyFinishedListener != null)
-            {
-                BoosterManager.BuyFinished -= _dragonBoosterBuyFinishedListener.OnBoosterBuyFinished;
-            }
-
             _dragonBoosterBuyFinishedListener = new DragonBoosterBuyFinishedListener(this);
             BoosterManager.BuyFinished += _dragonBoosterBuyFinishedListener.OnBoosterBuyFinished;
         }

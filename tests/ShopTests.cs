@@ -202,15 +202,28 @@ public class ShopTests : MountainTest
         Assert.False(fire.gameObject.activeSelf);
     }
 
-    [Fact] // J12 rule: too few coins opens the coin panel; its purchase retries the fire wave, and the companion still comes
-    public void RopeDragonShortOfCoinsRetriesAfterTheCoinPanel()
+    // J12 rule: too few coins opens the coin panel; its purchase retries the fire wave, and the companion still comes;
+    // left unbought, a cheaper magnet bought next brings no companion (mend)
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void RopeDragonShortOfCoinsRetriesAfterTheCoinPanel(bool buyCoins)
     {
-        SaveCages(Cage(CageType.WARRIOR_FIREBALL, opened: 1));
+        SaveCages(Cage(CageType.WARRIOR_FIREBALL, opened: 1), Cage(CageType.WARRIOR_ELECTRO, opened: 1));
         (Coins, Gems) = (100, 1);
         var ui = BoosterShop();
+        EnemyScene.Set(BoosterManager.Instance, "magnetCost", 100);
         Click(ui.fireDragonInfoUi.clickableButton);
         Assert.Equal(0, BoosterManager.Instance.FireWaveCharges);
         Assert.Equal("200", Shop.coinsBuyPanel.howMuchAdd.text);
+        if (!buyCoins)
+        {
+            Click(ui.electroDragonInfoUi.clickableButton);
+            EngineHost.Run(2.2f);
+            Assert.Equal(1, BoosterManager.Instance.MagnetCharges);
+            Assert.False(Companion.activeSelf);
+            return;
+        }
 
         Click(BuyButton(Shop.coinsBuyPanel));
         EngineHost.Run(2.2f);
