@@ -116,6 +116,7 @@ public class CageInventoryUI : MonoBehaviour
                 break;
             }
         }
+        SaveCagesToJson();
     }
 
     private void OnDragFinished(DragonCageInfo cageInfo)

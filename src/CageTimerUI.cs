@@ -85,7 +85,10 @@ public class CageTimerUI : MonoBehaviour
     private IEnumerator TimerOn()
     {
         if (_startTime == DateTime.MinValue)
+        {
             _startTime = DateTime.Now;
+            SetTimerTime();
+        }
 
         var elapsed = DateTime.Now.Subtract(_startTime);
         while (elapsed.TotalSeconds < totalTime)

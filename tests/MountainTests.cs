@@ -45,6 +45,10 @@ public class MountainTests : MountainTest
         var timer = m.Smith.timerObject;
         Assert.True(timer.gameObject.activeSelf);
         Assert.InRange(Left(m.Smith), 7195, 7200);
+        Make<LocalNotificationManager>(); // J17 (mend): leaving the app at once schedules the smith's notifications
+        EngineHost.Broadcast("OnApplicationPause", true);
+        var first = Assets.SimpleAndroidNotifications.NotificationManager.Scheduled[0].FireAt;
+        Assert.InRange((first - System.DateTime.Now).TotalSeconds, 7190, 7200); // when the smith is done
         Assert.Equal("1000", timer.speedUpCostText.text);
         Assert.Equal(m.Smith.dropZone.transform, cage.transform.parent);
         Assert.Equal("Go save the dragons!", m.Name.text);
@@ -67,7 +71,7 @@ public class MountainTests : MountainTest
         m.Inventory.gameObject.SetActive(false);
         var saved = SavedCages().Single();
         Assert.Equal((1, 1), (saved.isOnDropZone, saved.isOpened));
-        Assert.False(PlayerPrefs.HasKey("CenterTimerCage"));
+        Assert.False(PlayerPrefs.HasKey("TimerCenterCage"));
     }
 
     [Theory] // J9: the ads dragon's video cuts 2 h off the smith's timer; a 2 h cage then opens for nothing
@@ -161,8 +165,8 @@ public class MountainTests : MountainTest
     {
         var cage = Cage(CageType.WARRIOR_STONE, 10800, onSmith: 1);
         SaveCages(cage);
-        PlayerPrefs.SetString("CenterTimerCage", Tiny.Json.Encode(cage));
-        PlayerPrefs.SetString("CenterTimer", System.DateTime.Now.AddHours(-hoursAgo).ToString()); // as CageTimerUI saves it
+        PlayerPrefs.SetString("TimerCenterCage", Tiny.Json.Encode(cage));
+        PlayerPrefs.SetString("TimerCenter", System.DateTime.Now.AddHours(-hoursAgo).ToString()); // as CageTimerUI saves it
         var m = BuildMountain(false, CageType.WARRIOR_STONE);
         EngineHost.Step();
         var onSmith = CagesIn(m.Smith.dropZone.transform).Single();

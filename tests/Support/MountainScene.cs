@@ -94,7 +94,7 @@ public abstract class MountainTest : GameTest
         smith.dropZone = Ui<DropZone>(name + "Zone", smith.transform);
         smith.dropZone.gameObject.AddComponent<Image>().enabled = false; // its outline, shown while a cage is dragged
         smith.dropZone.cagePreviewImage = Ui<Image>("Preview", smith.transform);
-        var timer = smith.timerObject = Ui<CageTimerUI>(name + "Timer", smith.transform);
+        var timer = smith.timerObject = Ui<CageTimerUI>("Timer" + name, smith.transform);
         timer.gameObject.AddComponent<Animator>();
         timer.timerText = Ui<Text>("Time", timer.transform);
         timer.speedUpCostText = Ui<Text>("Cost", timer.transform);
