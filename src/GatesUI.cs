@@ -83,7 +83,7 @@ public class GatesUI : MonoBehaviour {
 	}
 	
 	private void Start() {
-		_isCanMakeFlyes = true;
+		_isCanMakeFlyes = !IsGatesOpened;
 		if (IsAllMedalsCollected) {
 			return;
 		}

@@ -239,17 +239,26 @@ public class MapTests : GameTest
         Assert.Equal(140, Loot.CoinsCount);
     }
 
-    // J6 with the gates already full on arrival: the level's loot should still fly.
-    [Fact]
-    public void LootFliesWhenTheGatesAreAlreadyFull()
+    // J6 with the gates already full on arrival, or opened with the next chapter (mend): the level's loot flies, once.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void LootFliesOnceWhenTheGatesAreAlreadyFull(bool opened)
     {
         SaveMedals(MapScene.Gears);
+        if (opened)
+        {
+            PlayerPrefs.SetInt("Gates:Chapter1", 1);
+            PlayerPrefs.SetInt("Chapter2", 1);
+        }
         Loot.coinsToAdd = 40;
-        var finished = false;
-        CoinsFlyUI.OnResourcesFinishedFly += n => finished = true;
+        var finished = 0;
+        CoinsFlyUI.OnResourcesFinishedFly += n => finished++;
         OpenMap();
         map.transition.TransitionInFinished(); // the In clip's event
-        Assert.True(EngineHost.RunUntil(() => finished, 5f));
+        Assert.True(EngineHost.RunUntil(() => finished > 0, 5f));
+        EngineHost.Run(3f);
+        Assert.Equal(1, finished);
     }
 
     // J6 rule: leaving for the mountain mid-flight stops the flight; the loot stays banked once.
