@@ -33,10 +33,18 @@ public class ChestAndWheelTests : ChestSceneTest
         EngineHost.Step();
     }
 
-    [Fact] // J2: skip shows after 1 s; the movie's end plus a skip load the next scene once
+    [Fact] // J2: one tap on a new scene's movie is no double tap; skip shows after 1 s; the movie's end plus a skip load the next scene once
     public void IntroEndOrSkipLoadsTheNextSceneOnce()
     {
+        PlayerPrefs.SetInt("GameStartedNotFirstTime", 1); // a returning player may skip with a double tap
         OpenIntro();
+        Click(_intro.gameObject);
+        Click(_intro.gameObject);
+        SceneManager.LoadScene("Intro");
+        EngineHost.Step();
+        Click(_intro.gameObject);
+        EngineHost.Step();
+        Assert.Equal("Intro", ActiveScene);
         EngineHost.Run(.5f);
         Assert.False(_intro.skipButton.gameObject.activeSelf);
         EngineHost.Run(.6f);

@@ -584,8 +584,11 @@ namespace UnityEngine
         internal static void LoadNow(int buildIndex, bool additive)
         {
             if (!additive)
+            {
                 foreach (var go in LiveObjects().Where(g => g.transform.parent == null && g.sceneHandle != SceneManager.DontDestroyHandle))
                     DestroyNow(go);
+                EventSystems.EventSystem.ForgetPointers();
+            }
             _destroyQueue.RemoveAll(e => e.Key.destroyed);
             var scene = SceneManager.Open(buildIndex, !additive);
             Time.levelLoadAt = Time.now;

@@ -82,6 +82,9 @@ namespace UnityEngine.EventSystems
 
         static EventSystem() => EngineHost.OnReset += () => { Systems.Clear(); Pointers.Clear(); };
 
+        /// <summary>The pointer data belongs to the scene's event system: a scene loaded alone starts without it.</summary>
+        internal static void ForgetPointers() => Pointers.Clear();
+
         public static EventSystem current
         {
             get => Systems.Count > 0 ? Systems[0] : null;
