@@ -169,17 +169,12 @@ public class Character : MonoBehaviour
 
         UserMissionManager.IsPlayerUndamaged = false;
 
-        //a stone heart takes the hit instead of a heart
+        //a hit takes one heart, whatever its damage; a stone heart takes it instead of a heart
+        hp = -1;
         if (_stoneHearts > 0 && BoosterManager.Instance.HeartShieldsCharges > 0)
-        {
             _stoneHearts--;
-            hp = -1;
-        }
         else
-        {
-            hp = -1;
             currentHp += hp;
-        }
 
         if (OnHpChanged != null)
             OnHpChanged(hp);
