@@ -83,7 +83,7 @@ public class GatesUI : MonoBehaviour {
 	}
 	
 	private void Start() {
-		_isCanMakeFlyes = !IsGatesOpened;
+		_isCanMakeFlyes = transform.parent.name == ChaptersManager.Instance.CurrentChapter;
 		if (IsAllMedalsCollected) {
 			return;
 		}

@@ -239,18 +239,17 @@ public class MapTests : GameTest
         Assert.Equal(140, Loot.CoinsCount);
     }
 
-    // J6 with the gates already full on arrival, or opened with the next chapter (mend): the level's loot flies, once.
+    // J6 with the gates already full on arrival, opened with the next chapter, or every chapter's gates
+    // opened (mends): the current chapter's gates make the level's loot fly, once.
     [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void LootFliesOnceWhenTheGatesAreAlreadyFull(bool opened)
+    [InlineData(0)]
+    [InlineData(1)]
+    [InlineData(2)]
+    public void LootFliesOnceWhenTheGatesAreAlreadyFull(int opened)
     {
         SaveMedals(MapScene.Gears);
-        if (opened)
-        {
-            PlayerPrefs.SetInt("Gates:Chapter1", 1);
-            PlayerPrefs.SetInt("Chapter2", 1);
-        }
+        for (var c = 1; c <= opened; c++) PlayerPrefs.SetInt("Gates:Chapter" + c, 1);
+        if (opened > 0) PlayerPrefs.SetInt("Chapter2", 1);
         Loot.coinsToAdd = 40;
         var finished = 0;
         CoinsFlyUI.OnResourcesFinishedFly += n => finished++;
