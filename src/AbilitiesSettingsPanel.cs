@@ -49,16 +49,17 @@ public class AbilitiesSettingsPanel : MonoBehaviour {
 
     private void FieldChanged(InputField field)
     {
-        if (field == fireBallCD) fireballShootingAbility.coolDown = (float)System.Convert.ToDouble(fireBallCD.text);
-        if (field == fireBallSpeed) fireballShootingAbility.power  = (float)System.Convert.ToDouble(fireBallSpeed.text);
-        if (field == iceBallSingleCD) iceballShootingAbility.singleCooldown = (float)System.Convert.ToDouble(iceBallSingleCD.text);
-        if (field == iceBallDamage) iceballShootingAbility.bullet.GetComponent<BulletBall>().damage = float.Parse(iceBallDamage.text);
-        if (field == iceBallSpeed) iceballShootingAbility.power = (float)System.Convert.ToDouble(iceBallSpeed.text);
-        if (field == shildWorkTime) shieldAbility.shieldLive = (float)System.Convert.ToDouble(shildWorkTime.text);
-        if (field == shildCD) shieldAbility.reloadTime = (float)System.Convert.ToDouble(shildCD.text);
-        if (field == flameWorkTime) flameAbility.flameLive = (float)System.Convert.ToDouble(flameWorkTime.text);
-        if (field == flameWorkCD) flameAbility.reloadTime = (float)System.Convert.ToDouble(flameWorkCD.text);
-        if (field == flameSpeed) flameAbility.flameSpeed  = (float)System.Convert.ToDouble(flameSpeed.text);
-        if (field == flameDistance) flameAbility.maxDistance = (float)System.Convert.ToDouble(flameDistance.text);
+        float value;
+        if (field == fireBallCD && float.TryParse(fireBallCD.text, out value)) fireballShootingAbility.coolDown = value;
+        if (field == fireBallSpeed && float.TryParse(fireBallSpeed.text, out value)) fireballShootingAbility.power = value;
+        if (field == iceBallSingleCD && float.TryParse(iceBallSingleCD.text, out value)) iceballShootingAbility.singleCooldown = value;
+        if (field == iceBallDamage && float.TryParse(iceBallDamage.text, out value)) iceballShootingAbility.bullet.GetComponent<BulletBall>().damage = value;
+        if (field == iceBallSpeed && float.TryParse(iceBallSpeed.text, out value)) iceballShootingAbility.power = value;
+        if (field == shildWorkTime && float.TryParse(shildWorkTime.text, out value)) shieldAbility.shieldLive = value;
+        if (field == shildCD && float.TryParse(shildCD.text, out value)) shieldAbility.reloadTime = value;
+        if (field == flameWorkTime && float.TryParse(flameWorkTime.text, out value)) flameAbility.flameLive = value;
+        if (field == flameWorkCD && float.TryParse(flameWorkCD.text, out value)) flameAbility.reloadTime = value;
+        if (field == flameSpeed && float.TryParse(flameSpeed.text, out value)) flameAbility.flameSpeed = value;
+        if (field == flameDistance && float.TryParse(flameDistance.text, out value)) flameAbility.maxDistance = value;
     }
 }

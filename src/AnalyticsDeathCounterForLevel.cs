@@ -1,7 +1,7 @@
 /*
  * Counts player deaths per scene in a static dictionary that every instance shares. The count is
- * logged to Amplitude when the level-finish event fires, when the app quits, or one hour after the
- * app loses focus. Each send resets the active scene's count to zero, and the background send
+ * logged to Amplitude when the level-finish event fires, when the app quits, or on the first frame
+ * after the app has been out of focus for one hour. Each send resets the active scene's count to zero, and the background send
  * clears all scenes. The event name is the count in parentheses, then the death prefix, the scene
  * name and a postfix. For example, three deaths in FirstTutorialLevel at finish give
  * "(3)death(tutor)finish".
@@ -24,6 +24,7 @@ public class AnalyticsDeathCounterForLevel : MonoBehaviour
 
     private bool _isPaused;
     private bool _eventAlreadySentFromBackground;
+    private volatile bool _isBackgroundEventDue;
 
     private void OnEnable()
     {
@@ -125,9 +126,18 @@ public class AnalyticsDeathCounterForLevel : MonoBehaviour
         // Timeout.Infinite, so it does not repeat.
         _timer = new Timer(obj => //передалем анонимный делегат в отдельный метод, чтобы читалось намного проще
         {
-            Callback();
+            _isBackgroundEventDue = true; // the send itself runs on the main thread, in Update
             _timer.Dispose(); //диспозим текущий объект.
         }, null, 3600000, Timeout.Infinite);
+    }
+
+    private void Update()
+    {
+        if (_isBackgroundEventDue)
+        {
+            _isBackgroundEventDue = false;
+            Callback();
+        }
     }
 
     private void Callback()

@@ -1,6 +1,6 @@
 /*
- * Sends an AppsFlyer tutorial-completion event when the player enters this trigger, and records a
- * PlayerPrefs flag after sending. On Start, the component destroys itself if that flag is already
+ * Sends an AppsFlyer tutorial-completion event when the player enters this trigger, records a
+ * PlayerPrefs flag after sending and removes itself. On Start, the component destroys itself if that flag is already
  * set, so the event is sent only once per install.
  */
 using System.Collections.Generic;
@@ -29,6 +29,7 @@ public class AppsFlyerEventOnLevelEnd : MonoBehaviour
         eventValue.Add("af_success", "true");
         AppsFlyer.trackRichEvent("af_tutorial_completion", eventValue);
         PlayerPrefs.SetInt("AppsFlyerFullTutorialCompleteEventSent", 1);
+        Destroy(this);
     }
 
     void Start()

@@ -72,6 +72,7 @@ public class BubbleHintController : MonoBehaviour
 
         HideBlackHole();
         StopAllCoroutines();
+        _countDown = null;
     }
 
     public void SetCount()

@@ -216,20 +216,21 @@ public class CageInventoryUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Each heart cage found is swapped with index 0, and isFreeToOpen becomes true only for
-    /// MASTER_HEART_1. For example, [A, H1, B, H2] becomes [H1, A, B, H2] at i=1, then [H2, A, B,
-    /// H1] at i=3.
+    /// Each heart cage found is swapped with the first place after the hearts already moved, and
+    /// isFreeToOpen becomes true only for MASTER_HEART_1. For example, [A, H1, B, H2] becomes
+    /// [H1, A, B, H2] at i=1, then [H1, H2, B, A] at i=3.
     /// </summary>
     private void PlaceHeartDragonsTpFrontOfList(List<DragonCageInfo> list)
     {
+        int front = 0;
         for (int i = 0; i < list.Count; i++)
         {
             if (list[i].cageType == CageType.MASTER_HEART_1 || list[i].cageType == CageType.MASTER_HEART_2)
             {
 				var heartInfo = list [i];
 				heartInfo.isFreeToOpen = heartInfo.cageType == CageType.MASTER_HEART_1;
-                list[i] = list[0];
-                list[0] = heartInfo;
+                list[i] = list[front];
+                list[front++] = heartInfo;
             }
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -132,7 +133,7 @@ public class CageTimerUI : MonoBehaviour
     {
         if (!string.IsNullOrEmpty(PlayerPrefs.GetString(name)))
         {
-            _startTime = DateTime.Parse(PlayerPrefs.GetString(name));
+            _startTime = DateTime.Parse(PlayerPrefs.GetString(name), CultureInfo.InvariantCulture);
             InitTmerCounterAndPrice(totalTime - DateTime.Now.Subtract(_startTime).TotalSeconds);
         }
         else
@@ -143,7 +144,7 @@ public class CageTimerUI : MonoBehaviour
 
     private void SetTimerTime()
     {
-        PlayerPrefs.SetString(name, _startTime.ToString());
+        PlayerPrefs.SetString(name, _startTime.ToString(CultureInfo.InvariantCulture));
         PlayerPrefs.Save();
     }
 
@@ -165,7 +166,7 @@ public class CageTimerUI : MonoBehaviour
         totalTime = cageTimeToOpen;
         if (!string.IsNullOrEmpty( PlayerPrefs.GetString(name)))
         {
-            var startTimeNotTimeOpened = DateTime.Parse(PlayerPrefs.GetString(name));
+            var startTimeNotTimeOpened = DateTime.Parse(PlayerPrefs.GetString(name), CultureInfo.InvariantCulture);
             return totalTime - DateTime.Now.Subtract(startTimeNotTimeOpened).TotalSeconds <= 0;
         }
         return false;

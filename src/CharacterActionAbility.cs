@@ -146,6 +146,7 @@ public class CharacterActionAbility : MonoBehaviour, IPointerUpHandler, IPointer
 
 	void OnAbilityInstantReloadedCallback () {
 		ChangeButtonState (false);
+		if (_reloadEnumerator != null) StopCoroutine (_reloadEnumerator);
 		_reloadEnumerator = null;
 	}
 

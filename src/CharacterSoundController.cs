@@ -14,6 +14,9 @@ public class CharacterSoundController : MonoBehaviour {
 		//creating an aduio source to play sounds of character + set up its mixer group
 		_audioSource = gameObject.AddComponent<AudioSource>(); 
 		_audioSource.outputAudioMixerGroup = charAnimationsSoundMixerGroup.mixerGroup;
+	}
+
+	void OnEnable () {
 		Character.OnCharacterHitted += Character_OnCharacterHitted;
 		Character.OnCharacterDead += Character_OnCharacterDead;
 	}

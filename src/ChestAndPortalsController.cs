@@ -216,6 +216,11 @@ public class ChestAndPortalsController : MonoBehaviour {
     /// </summary>
     private void StartLevelByNameAndPrice(Transform point, string levelName, int price, Action callBack)
     {
+        if (_loadingLevel)
+        {
+            return;
+        }
+
         if (!CanBuy(price))
         {
             InAppManager.Instance.ShowCoinsPanel(price, delegate ()
@@ -225,8 +230,8 @@ public class ChestAndPortalsController : MonoBehaviour {
             return;
         }
 
-        // Coins are deducted before the callback and the load, and this happens even if
-        // StartLevelByName then ignores the call because a load is already running.
+        // Coins are deducted before the callback and the load; a request while a load is already
+        // running was turned away above, before any coins were taken.
         CollectedResourcesManager.Instance.CoinsCount -= price;
 
         if (callBack != null)

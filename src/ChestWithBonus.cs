@@ -36,7 +36,7 @@ public class ChestWithBonus : MonoBehaviour
         {
             // When behaviours exist, the callback waits for the first behaviour's state-exit
             // event. Otherwise it runs at once, before the fall trigger is set.
-            if (animator.GetBehaviours<AnimatorOnStateExitSendMessage>() != null)
+            if (animator.GetBehaviours<AnimatorOnStateExitSendMessage>().Length > 0)
             {
                 AnimatorOnStateExitSendMessage[] behaviours = animator.GetBehaviours<AnimatorOnStateExitSendMessage>();
 

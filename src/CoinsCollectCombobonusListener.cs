@@ -19,7 +19,7 @@ public class CoinsCollectCombobonusListener : MonoBehaviour
     {
         _bonusElements = new List<CoinCollectable>(GetComponentsInChildren<CoinCollectable>());
 
-        if (GetComponent<CoinCollectable>())
+        if (GetComponent<CoinCollectable>() && !_bonusElements.Contains(GetComponent<CoinCollectable>()))
             _bonusElements.Add(GetComponent<CoinCollectable>());
 
         for (int i = 0; i < _bonusElements.Count; i++)

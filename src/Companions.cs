@@ -20,6 +20,9 @@ public class Companions : MonoBehaviour {
 
 	void Start () {
 		ActivateDragons (false);
+	}
+
+	void OnEnable () {
 		RingOfFireBooster.ButtonClick += RingOfFireBoosterActivated;
 		RingOfIceBooster.ButtonClick += RingOfFireBoosterActivated;
 		LevelEndTriggerAnimation.LevelEndHappyAnimationTriggered += OnLevelEnd;

@@ -17,7 +17,8 @@ public class ControlSettingsPanel : MonoBehaviour {
 	}
 
 	void FieldChanged(InputField field) {
-		if (field == sensitivity)
-			_character.sensitivity = (float)System.Convert.ToDouble (sensitivity.text);
+		float value;
+		if (field == sensitivity && float.TryParse (sensitivity.text, out value))
+			_character.sensitivity = value;
 	}
 }

@@ -7,6 +7,7 @@
  */
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class DaylyRewardManager : MonoBehaviour
 {
@@ -78,7 +79,7 @@ public class DaylyRewardManager : MonoBehaviour
         //если в первый раз после установки, то null
         if (!String.IsNullOrEmpty(PlayerPrefs.GetString("LastDaylyRewardDate")))
         {
-            var date = DateTime.Parse(PlayerPrefs.GetString("LastDaylyRewardDate"));
+            var date = DateTime.Parse(PlayerPrefs.GetString("LastDaylyRewardDate"), CultureInfo.InvariantCulture);
 
             // Compares calendar dates only. A show at 23:50 yesterday and a check at 00:10 today
             // give 1.
@@ -112,9 +113,9 @@ public class DaylyRewardManager : MonoBehaviour
 
     void ShowModal()
     {
-        // Written with DateTime.ToString and read back with DateTime.Parse, both using the current
-        // culture's format.
-        PlayerPrefs.SetString("LastDaylyRewardDate", DateTime.Now.ToString()); 
+        // Written with DateTime.ToString and read back with DateTime.Parse, both in the invariant
+        // culture's format, so a change of the device's language or region reads it the same.
+        PlayerPrefs.SetString("LastDaylyRewardDate", DateTime.Now.ToString(CultureInfo.InvariantCulture)); 
 
         var modal = Instantiate(modalPrefab.gameObject);
 

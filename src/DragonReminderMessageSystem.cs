@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Tiny;
 using UnityEngine;
@@ -131,7 +132,7 @@ public class DragonReminderMessageSystem : MonoBehaviour
         TimeSpan centerTimerDiffToNow;
 
         if (!string.IsNullOrEmpty(PlayerPrefs.GetString("TimerCenter", null))) {
-            var oldTime = DateTime.Parse(PlayerPrefs.GetString("TimerCenter"));
+            var oldTime = DateTime.Parse(PlayerPrefs.GetString("TimerCenter"), CultureInfo.InvariantCulture);
             centerTimerDiffToNow = DateTime.Now.Subtract(oldTime);
         } else {
             return false;

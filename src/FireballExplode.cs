@@ -12,7 +12,7 @@ public class FireballExplode: MonoBehaviour
 
 	void DestroyMe()
 	{
-		TTPlayClipAtPoint.playClipAtPoint(explodeeSound.clip, transform.position, null, true, true);
+		TTPlayClipAtPoint.playClipAtPoint(explodeeSound.clip, transform.position, charAnimationsSoundMixerGroup.mixerGroup, true, true);
 		Destroy(gameObject);
 	}
 }

@@ -36,7 +36,7 @@ public class FireballShootingAbility : AbilityManager
         Character.OnAbilityReset += ResetAbility;
     }
 
-	void Start()
+	void Awake()
 	{
 		LoadUpgrades();
 		LoadBullet();
@@ -84,8 +84,6 @@ public class FireballShootingAbility : AbilityManager
 		if ( _isReadyToshoot ) 
 		{
 			_isReadyToshoot = false;
-
-			MakeShoot();
 
 			StartCoroutine(CoolDownCounter());
 		}

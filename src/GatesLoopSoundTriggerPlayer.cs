@@ -1,6 +1,7 @@
 /*
  * Plays the close-gate clip when an object tagged TriggeringObjects enters the trigger and the
- * open-gate clip when it leaves, using the AudioSource on the same object.
+ * open-gate clip when it leaves, using the AudioSource on the same object; without one it plays
+ * nothing.
  */
 using UnityEngine;
 
@@ -34,6 +35,9 @@ public class GatesLoopSoundTriggerPlayer : MonoBehaviour
 		void OnTriggerExit2D (Collider2D collider)
 		{
 				if (collider.transform.tag == "TriggeringObjects") {
+						if (!player)
+								return;
+
 						player.clip = soundForOpenGate.clip;
 						// The flag lets an exit play its clip only once after an enter that found
 						// the source idle and started playback.

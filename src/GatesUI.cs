@@ -84,10 +84,10 @@ public class GatesUI : MonoBehaviour {
 	
 	private void Start() {
 		_isCanMakeFlyes = transform.parent.name == ChaptersManager.Instance.CurrentChapter;
+		LoadGear();
 		if (IsAllMedalsCollected) {
 			return;
 		}
-		LoadGear();
 		LoadMedalsOnBackGroundIfCollectedInLevel();
 	}
 	
@@ -206,7 +206,7 @@ public class GatesUI : MonoBehaviour {
 				int index = Array.FindIndex(gearImages, g => g.gameObject.activeSelf == false);
 				_gearIndexesToAddList.Add(index);
 				gearImages[index].gameObject.SetActive(true);
-				gearImages[index].sprite = gearSprites[i];
+				gearImages[index].sprite = gearSprites[_medalsToAdd[i]];
 				SaveGear(index, _medalsToAdd[i]);
 			}
 		}
@@ -265,9 +265,11 @@ public class GatesUI : MonoBehaviour {
 	public GameObject windowAfterGatesOpen;
 	
 	private void OnSkipClick() {
-		if (!_isCanMakeFlyes) {
+		if (_medalsToAdd.Count == 0) {
 			return;
 		}
+		_isCanMakeFlyes = false;
+		_medalsToAdd.Clear();
 		FastFinishMedalsFlyIfGoToMountain();
 		SendStaticAllMedalsAttached();
 	}

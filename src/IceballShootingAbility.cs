@@ -47,7 +47,7 @@ public class IceballShootingAbility : AbilityManager
         Character.OnAbilityReset += ResetAbility;
     }
 
-	void Start()
+	void Awake()
 	{
 		LoadUpgrades();
 		LoadAdditionalBullet();
@@ -104,15 +104,15 @@ public class IceballShootingAbility : AbilityManager
 		{
 			_shotsNumber++;
 
+			if(_shotsNumber == 1)
+			{
+				_isUpShot = !_isUpShot;
+			}
+
 			if(_shotsNumber == _additionalShotDirection.aditionalShotsInARowNumber)
 			{
 				_counter = 0;
 				_shotsNumber = 0;
-			}
-
-			if(_shotsNumber == 1)
-			{
-				_isUpShot = !_isUpShot;
 			}
 
 			if(_isUpShot)

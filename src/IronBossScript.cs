@@ -267,7 +267,7 @@ public class IronBossScript : MonoBehaviour
         float xzDifference = toTargetXZ.magnitude;
 
         // Calculate speed to fire at in order to reach the target in the specified time
-        float velocityY = (yDifference / timeToTarget) + Physics.gravity.magnitude * timeToTarget;
+        float velocityY = (yDifference / timeToTarget) + 0.5f * Physics.gravity.magnitude * timeToTarget;
         float speedXZ = xzDifference / timeToTarget;
 
         // Create and return the resulting velocity vector
@@ -316,7 +316,7 @@ public class IronBossScript : MonoBehaviour
         int i = 0;
         while (true)
         {
-            float distance = Vector3.Distance(transform.position, secondPhasePoints[i].position);
+            float distance = Vector3.Distance(ironBossBody.position, secondPhasePoints[i].position);
             float wayTime = distance / firstPhaseMovemebtSpeed;
             ironBossBody.DOMove(secondPhasePoints[i].position, wayTime).SetEase(Ease.Linear);
             yield return new WaitForSeconds(pauseBeforeFlame + wayTime);

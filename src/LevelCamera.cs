@@ -19,6 +19,7 @@ public class LevelCamera : MonoBehaviour
     public bool moveByCurve = false;
     private int _currentPoint = 0;
     private IEnumerator _teleportEnumerator = null;
+    private Coroutine _cameraSpeedChange;
     private Vector3 _teleportVelocity = Vector3.zero;
     private float _currentCameraSpeed;
     private float _speedUpCoef;
@@ -192,7 +193,8 @@ public class LevelCamera : MonoBehaviour
 
     private void OnCameraSpeedChanged(float cameraSpeed, float speedChangeDuration)
     {
-        StartCoroutine(CameraSpeedChange(cameraSpeed, speedChangeDuration));
+        if (_cameraSpeedChange != null) StopCoroutine(_cameraSpeedChange);
+        _cameraSpeedChange = StartCoroutine(CameraSpeedChange(cameraSpeed, speedChangeDuration));
     }
 
     private void OnCharacterHitted()

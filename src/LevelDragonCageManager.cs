@@ -53,6 +53,7 @@ public class LevelDragonCageManager : MonoBehaviour
 
     private void GetCageStateFromJson()
     {
+        _dragonCageInfo = new List<DragonCageInfo>();
         for (var i = 0; i < dragonCages.Count; i++)
         {
             if (dragonCages[i])
@@ -97,7 +98,7 @@ public class LevelDragonCageManager : MonoBehaviour
         }
         else
         {
-            _dragonCagesJSON.Add(SceneManager.GetActiveScene().name, _dragonCageInfo);
+            _dragonCagesJSON[SceneManager.GetActiveScene().name] = _dragonCageInfo;
         }
     }
 

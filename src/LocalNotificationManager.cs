@@ -8,6 +8,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.SimpleAndroidNotifications;
@@ -94,9 +95,9 @@ public class LocalNotificationManager : Singleton<LocalNotificationManager>
         if (!string.IsNullOrEmpty(PlayerPrefs.GetString(timerName)))
         {
             DateTime timerTime = DateTime.MinValue;
-            // Parse uses the current culture and throws on a malformed string, which also stops
-            // the remaining timers from being checked.
-            timerTime = DateTime.Parse(PlayerPrefs.GetString(timerName));
+            // Parse uses the invariant culture, as the timers are saved, and throws on a malformed
+            // string, which also stops the remaining timers from being checked.
+            timerTime = DateTime.Parse(PlayerPrefs.GetString(timerName), CultureInfo.InvariantCulture);
             TimeSpan timeSpanSinceApplicationPaused = DateTime.Now.Subtract(timerTime);
             // This 60-second default applies when the dictionary is null or holds no saved,
             // placed, unopened cage.
@@ -246,7 +247,7 @@ public class LocalNotificationManager : Singleton<LocalNotificationManager>
 
     void Test()
     {
-        PlayerPrefs.SetString(CenterCageTimerName, DateTime.Now.ToString());
+        PlayerPrefs.SetString(CenterCageTimerName, DateTime.Now.ToString(CultureInfo.InvariantCulture));
         PlayerPrefs.Save();
     }
 

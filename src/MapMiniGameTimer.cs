@@ -1,6 +1,7 @@
 using Stores;
 using System;
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -27,13 +28,13 @@ public class MapMiniGameTimer : MonoBehaviour
     {
         get
         {
-            var time = DateTime.Parse(PlayerPrefs.GetString("TimerCountDownStartedTime"));
+            var time = DateTime.Parse(PlayerPrefs.GetString("TimerCountDownStartedTime"), CultureInfo.InvariantCulture);
             return time;
         }
 
         set
         {
-            PlayerPrefs.SetString("TimerCountDownStartedTime", DateTime.UtcNow.ToString());
+            PlayerPrefs.SetString("TimerCountDownStartedTime", DateTime.UtcNow.ToString(CultureInfo.InvariantCulture));
         }
     }
 

@@ -268,6 +268,7 @@ public class MiniGame : MonoBehaviour
         _monkeyAnimationEvents.InAnimationDone -= OnMonkeyAppeared;
 
         StopAllCoroutines();
+        if (_rotations != null) StopBarabanRotation();
 
         barabAnimator.SetTrigger("out");
         monkeyAnimator.SetTrigger("out");

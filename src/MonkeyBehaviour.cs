@@ -77,6 +77,7 @@ public class MonkeyBehaviour : ComboBonusElement
     {
         _isDeathFromRingOfFire = true;
         ChangeHealth(damage);
+        if (!_isDead) _isDeathFromRingOfFire = false;
     }
 
     private void PlayDeathSound()

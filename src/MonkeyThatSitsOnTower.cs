@@ -57,6 +57,8 @@ public class MonkeyThatSitsOnTower : MonoBehaviour
 
     public void ChangeHealth(float demage)
     {
+        if (health <= 0)
+            return;
         health -= demage;
 
         if (health <= 0)

@@ -33,7 +33,7 @@ public class PhysicalObject : MonoBehaviour
         }
     }
 
-    void OnDisable()
+    void OnDestroy()
     {
         for(int i = 0; i < physicalObjectsConnectedTo.Count; i++)
         {

@@ -228,6 +228,7 @@ public class PortalToLevel : MonoBehaviour
             if (animator.GetBehaviours<AnimatorOnStateExitSendMessage>() != null && animator.GetBehaviours<AnimatorOnStateExitSendMessage>().Length > 0)
             {
                 var stateMachines = animator.GetBehaviours<AnimatorOnStateExitSendMessage>();
+                stateMachines[0].StateFinished -= OnDisactivateAnimationDone;
                 stateMachines[0].StateFinished += OnDisactivateAnimationDone;
             }
             else

@@ -8,6 +8,7 @@
  */
 using System;
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -48,13 +49,13 @@ public class PortalTimer : MonoBehaviour
         {
            if (PlayerPrefs.HasKey(_prefsKey + portal.gameObject.name) == false)
             {
-                PlayerPrefs.SetString(_prefsKey + portal.gameObject.name,System.DateTime.MaxValue.ToString());
+                PlayerPrefs.SetString(_prefsKey + portal.gameObject.name,System.DateTime.MaxValue.ToString(CultureInfo.InvariantCulture));
             }
-           return System.DateTime.Parse(PlayerPrefs.GetString(_prefsKey + portal.gameObject.name));
+           return System.DateTime.Parse(PlayerPrefs.GetString(_prefsKey + portal.gameObject.name), CultureInfo.InvariantCulture);
         }
         set
         {
-            PlayerPrefs.SetString(_prefsKey + portal.gameObject.name, value.ToString());
+            PlayerPrefs.SetString(_prefsKey + portal.gameObject.name, value.ToString(CultureInfo.InvariantCulture));
         }
     }
 
@@ -64,7 +65,7 @@ public class PortalTimer : MonoBehaviour
         {
             // On first run, the stored start is shifted forward by PreviousPortalWorkingTime
             // seconds, so the window opens only after that delay.
-            PlayerPrefs.SetString(_prefsKey + portal.gameObject.name, System.DateTime.UtcNow.AddSeconds(portal.PreviousPortalWorkingTime).ToString());
+            PlayerPrefs.SetString(_prefsKey + portal.gameObject.name, System.DateTime.UtcNow.AddSeconds(portal.PreviousPortalWorkingTime).ToString(CultureInfo.InvariantCulture));
         }
     }
 

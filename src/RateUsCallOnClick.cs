@@ -35,6 +35,7 @@ public class RateUsCallOnClick : MonoBehaviour, IPointerDownHandler
                 }
             }
 
+            RateUsManager.Instance.RateUsWindowClickedButton -= CallEvent;
             RateUsManager.Instance.RateUsWindowClickedButton += CallEvent;
             RateUsManager.Instance.ShowRateUs();
         }

@@ -22,9 +22,10 @@ public class SpeedUpPanel : MonoBehaviour
 
     void OnDisable()
     {
-        _levelCamera.speedUpStartCoef = (float) Convert.ToDouble(startSpeedUpCoef.text) / 100f;
-        _levelCamera.speedUpEndCoef = (float) Convert.ToDouble(endSpeedUpCoef.text) / 100f;
-        _levelCamera.speedUpBorder = (float) Convert.ToDouble(startBorder.text);
+        float value;
+        if (float.TryParse(startSpeedUpCoef.text, out value)) _levelCamera.speedUpStartCoef = value / 100f;
+        if (float.TryParse(endSpeedUpCoef.text, out value)) _levelCamera.speedUpEndCoef = value / 100f;
+        if (float.TryParse(startBorder.text, out value)) _levelCamera.speedUpBorder = value;
     }
 	
 }

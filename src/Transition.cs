@@ -10,7 +10,7 @@ public class Transition : MonoBehaviour
     private Animator _animator;
     private int _out = Animator.StringToHash("Out");
     private int _in = Animator.StringToHash("In");
-    private Vector2 _defaultScale;
+    private Vector3 _defaultScale;
 
     private void Awake() {
         _animator = GetComponent<Animator>();

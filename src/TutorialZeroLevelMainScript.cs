@@ -110,6 +110,9 @@ public class TutorialZeroLevelMainScript : MonoBehaviour {
 		Character.OnAbilityChanged -= CharacterOnAbilityChanged;
 
 		collectCoinsTrigger.OnTriggered -= CollectCoinsTriggerOnTriggered;
+		collectCoinsCameraStopTrigger.OnTriggered -= CollectCoinsCameraStopTrigger_OnTriggered;
+		collectBoxesCameraStopTrigger.OnTriggered -= CollectBoxesCameraStopTrigger_OnTriggered;
+		collectDragonsCameraStopTrigger.OnTriggered -= CollectDragonsCameraStopTrigger_OnTriggered;
 		Collectable.OnCoinCollected -= Collectable_onCoinCollected;
 
 		tutorialSketch.Closed -= TutorialSketchOnClosed;
@@ -121,6 +124,10 @@ public class TutorialZeroLevelMainScript : MonoBehaviour {
 		for (int i = 0; i < woodProceedTriggers.Length; i++)
 		{
 			woodProceedTriggers[i].OnTriggered -= WoodProceedTriggerOnTriggered;
+		}
+		for (int i = 0; i < dragonsToRescueInRoom.Length; i++)
+		{
+			dragonsToRescueInRoom[i].DragonRescued -= OnDragonRescued;
 		}
 	}
 

@@ -23,6 +23,11 @@ public class UITextTypeWriter : MonoBehaviour
 		Show();
 	}
 
+	void OnDisable()
+	{
+		_showStarted = false;
+	}
+
 	void Awake()
 	{
 		_txt = GetComponent<Text>();
@@ -59,6 +64,7 @@ public class UITextTypeWriter : MonoBehaviour
 	public void StopEffect()
 	{
 		StopAllCoroutines();
+		_showStarted = false;
 		_txt.text = _story;
 		if (typeCompleteForced != null)
 		{

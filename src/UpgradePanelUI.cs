@@ -141,12 +141,12 @@ public class UpgradePanelUI : MonoBehaviour
 
     public void BuySecondUpgrade()
     {
-        LevelSelectorSounds.Instance.PlayBuyButtonSound();
         int cost = _costsFIle.GetUpgradePrice(secondUpgrade);
 
 
         if (CollectedResourcesManager.Instance.CoinsCount - cost >= 0)
         {
+            LevelSelectorSounds.Instance.PlayBuyButtonSound();
             CollectedResourcesManager.Instance.CoinsCount -= cost;
             secondUpgrade.level++;
             UpdateView(secondUpgrade, true);

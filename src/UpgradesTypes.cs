@@ -20,7 +20,7 @@ public class IntUpgrades : CommonUpgrade<int>
 
 }
 
-
+[System.Serializable]
 public class CommonUpgrade<T>
 {
     //1-4 > 0-3 in calculations in others classes:    

@@ -274,7 +274,7 @@ public class VerticalScrollRectSnap : MonoBehaviour, IDragHandler, IBeginDragHan
         if (eventData.pressPosition.y > eventData.position.y + 10)
         {
             //calculate next item to lerp if Cursor moving up
-            if (minObjectNum != objects.Length - 1)
+            if (minObjectNum < objects.Length - 1)
             {
                 minObjectNum++;
             }

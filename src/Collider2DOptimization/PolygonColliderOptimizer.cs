@@ -1,7 +1,8 @@
 /*
  * Simplifies the sibling PolygonCollider2D with the Douglas-Peucker routine each time an inspector
- * value changes. On the first call it copies every collider path. Later calls always start from
- * those copies, so raising and then lowering tolerance gets the removed points back.
+ * value changes. On the first call it copies every collider path, and the copies are saved with the
+ * scene. Later calls, also after the scene is reopened, always start from those copies, so raising
+ * and then lowering tolerance gets the removed points back.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -19,20 +20,24 @@ namespace Collider2DOptimization
 
         PolygonCollider2D coll;
 
-        List<List<Vector2>> originalPaths = new List<List<Vector2>>();
+        [System.Serializable]
+        class OriginalPath { public List<Vector2> points; }
+
+        [SerializeField, HideInInspector]
+        List<OriginalPath> originalPaths = new List<OriginalPath>();
 
         void OnValidate()
         {
-            // A null coll marks that the original paths have not been copied yet, so the copy is
+            // An empty list marks that the original paths have not been copied yet, so the copy is
             // taken only once.
-            if (coll == null)
+            coll = GetComponent<PolygonCollider2D>();
+            if (originalPaths.Count == 0)
             {
-                coll = GetComponent<PolygonCollider2D>();
                 //store a copy of the original collider paths if we don't have it already
                 for (int i = 0; i < coll.pathCount; i++)
                 {
                     List<Vector2> path = new List<Vector2>(coll.GetPath(i));
-                    originalPaths.Add(path);
+                    originalPaths.Add(new OriginalPath { points = path });
                 }
             }
 
@@ -42,7 +47,7 @@ namespace Collider2DOptimization
                 //set the collider to the original path or else the simplifier will not work well.
                 for (int i = 0; i < originalPaths.Count; i++)
                 {
-                    var path = originalPaths[i];
+                    var path = originalPaths[i].points;
                     coll.SetPath(i, path.ToArray());
                 }
             }
@@ -51,7 +56,7 @@ namespace Collider2DOptimization
                 //simplify and set the PolygonCollider2D shape to the DouglasPeucker result
                 for (int i = 0; i < originalPaths.Count; i++)
                 {
-                    var path = originalPaths[i];
+                    var path = originalPaths[i].points;
                     // The copy passed in is not changed. The result is a new list, except when a
                     // path has fewer than 3 points, in which case the same list comes back.
                     path = ShapeOptimizationHelper.DouglasPeuckerReduction(path, tolerance);

@@ -9,8 +9,9 @@ namespace MeltaRa.Utillities {
     public static class GizmosExtra {
 
         public static void GizmosDrawCircle( Vector3 position, Vector3 up, float size, int divisions ) {
-            // The starting radius vector is up scaled to size and turned 90° about X.
-            var ve = Quaternion.Euler(90f, 0, 0) * (up * size);
+            // The starting radius vector is forward scaled to size, turned as up is turned from Y,
+            // so it lies across up whichever way up points.
+            var ve = Quaternion.FromToRotation(Vector3.up, up) * (Vector3.forward * size);
             for (int i = 0; i < divisions; i++) {
                 // Each step turns by 360/divisions degrees about up, so 8 divisions give 45°
                 // chords and the last chord returns to the start.
