@@ -59,7 +59,7 @@ public class JumpingEnemy : MonoBehaviour
 
         PlayJumpSound();
 
-        enemyBody.DOJump(pathPoints[_index].position, jumpHeight, 1, jumpTime).OnComplete(() =>
+        enemyBody.DOJump(pathPoints[_index].position, jumpHeight, 1, jumpTime).SetSpeedBased().OnComplete(() =>
         {
             JumpWait();
         });

@@ -159,14 +159,20 @@ public class SnakeBukaAndTutorialTests : MountainTest
     // J35: the ads dragon flies out with the first hint; at the booster stop the camera stops and the free fire dragons are
     // offered; bought, the booster sketch shows; closed, the destroy-all modal asks for the ring of fire (three charges given),
     // whose press ends it: the camera flies on and the wall is down.
+    // J35 (mend): the ads dragon's hint bubble, counted, hidden within its black hole's cooldown, shown and counted again,
+    // shows its black hole and price after the cooldown (they stayed hidden for good).
     [Fact]
     public void FeatureLevelTeachesTheRingOfFire()
     {
         FeatureLevelController f = null;
+        BubbleHintController hint = null;
         Button ring = null;
         var s = LevelScene.Load(l =>
         {
             f = FeatureLevel(l);
+            hint = Go("Hint").AddComponent<BubbleHintController>().Set(("countLabel", Add<Text>()), ("checkMark", Go("Check")), ("maxCount", 3));
+            (hint.blackHoleObject, hint.jumpingPriceObject) = (Go("BlackHole"), Go("Price"));
+            f.Set(("hints", new[] { hint }));
             Companions(l);
             Trigger(Ahead(l, 2)).triggerEvent.AddPersistentListener(f, "ShowBoosterTutor");
             ring = Wired(null, Add<RingOfFireBooster>(), "OnButtonClick");
@@ -186,6 +192,16 @@ public class SnakeBukaAndTutorialTests : MountainTest
         Assert.True(RunUntil(() => !f.destroyAllModal.gameObject.activeSelf, 2f));
         Assert.Equal(5f, s.rig.CurrentCameraSpeed);
         Assert.False(f.stoppingWallForBoosterTutor.activeSelf);
+
+        f.OnBlueDragonFlyComplete(0); // the ads dragon's fly clip's event shows the hint; the scene's events count, hide and show it
+        hint.SetCount();
+        Run(1f);
+        hint.HideBubble();
+        hint.ShowBubble();
+        hint.SetCount();
+        Assert.False(hint.blackHoleObject.activeSelf);
+        Run(3.5f);
+        Assert.True(hint.blackHoleObject.activeSelf && hint.jumpingPriceObject.activeSelf);
     }
 
     // J35: the cut scene's trigger stops the camera and plays the scene; at its end the shield pickup shows and the dragon
