@@ -154,22 +154,23 @@ public class MapTests : GameTest
     }
 
     // J5: the medals won in a level fly to the chapter's gates; each gear keeps its medal's type on a later visit.
-    [Fact]
-    public void MedalsFlyToTheGatesAndKeepTheirType()
+    // J5 (mend): the skip button pressed while the medals fly shows every gear at once with its medal's type,
+    // and the loot flight follows once.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void MedalsFlyToTheGatesAndKeepTheirType(bool skip)
     {
         LevelSettings.Instance.levelNameToLoad = "level_A1.1";
         PlayerPrefs.SetInt("level_A1.1IsUndamagedCompleted", 1);
         PlayerPrefs.SetInt("level_A1.1IsResqueDragonsCompleted", 1);
         Loot.medalsToAdd.Add(2);
         Loot.medalsToAdd.Add(0);
+        var attached = 0;
+        GatesUI.OnAllMedalsAttached += () => attached++;
         OpenMap();
         var flags = map.Level(1, 1);
         Assert.False(flags.stayUntouchedFlag.flagOn.activeSelf);
-
-        map.transition.TransitionInFinished(); // the In clip's event
-        Assert.True(EngineHost.RunUntil(() => flags.stayUntouchedFlag.flagOn.activeSelf && flags.saveAllFlag.flagOn.activeSelf, 1f));
-        Assert.False(flags.killAllFlag.flagOn.activeSelf);
-        EngineHost.Run(1.5f);
         void Shown()
         {
             Assert.Equal(new[] { map.medals[2], map.medals[0] }, new[] { map.Gear(1, 0).sprite, map.Gear(1, 1).sprite });
@@ -177,7 +178,20 @@ public class MapTests : GameTest
             Assert.False(map.Gear(1, 2).gameObject.activeSelf);
             Assert.Equal(2, map.Counter(1));
         }
+
+        map.transition.TransitionInFinished(); // the In clip's event
+        if (skip)
+        {
+            EngineHost.Step(); // the first medal is on its way
+            Make<ButtonToScipButtonToScipMedals>().SkipClick(); // as the skip button's onClick
+            Shown();
+            Assert.Equal(1, attached);
+        }
+        Assert.True(EngineHost.RunUntil(() => flags.stayUntouchedFlag.flagOn.activeSelf && flags.saveAllFlag.flagOn.activeSelf, 1f));
+        Assert.False(flags.killAllFlag.flagOn.activeSelf);
+        EngineHost.Run(1.5f);
         Shown();
+        Assert.Equal(1, attached);
         Assert.Equal(0, Loot.medalsToAdd.Count);
 
         Load("LevelSelector");
@@ -185,6 +199,7 @@ public class MapTests : GameTest
     }
 
     // J5 and J4: with every medal in, turning the gate wheel opens the gates, the next chapter, its gates and first level.
+    // J5 (mend): the saved gears show on opening the map, also with every medal in.
     [Theory]
     [InlineData(MapScene.Gears, true)]
     [InlineData(MapScene.Gears - 1, false)]
@@ -194,6 +209,7 @@ public class MapTests : GameTest
         OpenMap();
         map.transition.TransitionInFinished(); // the In clip's event
         Assert.Equal(medals, map.Counter(1));
+        Assert.True(map.Gear(1, medals - 1).gameObject.activeSelf && map.Gear(1, medals - 1).enabled);
 
         EventSystem.Click(map.Zoom(1));
         Assert.True(EngineHost.RunUntil(() => map.Wheel(1).gameObject.activeInHierarchy, 2f));

@@ -1,5 +1,6 @@
 // J7 daily reward, J8 dragon reminder, J16 rate-us, J17 notifications, J18 reset, J19 analytics, J20 sounds.
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -21,32 +22,43 @@ public class MetaTests : MetaScene
     }
 
     // J7: once a calendar day the modal pays 5 gems into the wallet; not again the same day.
-    [Fact]
-    public void DailyRewardPaysFiveGemsOnceADay()
+    // J7 (mend): not again either when the device's culture changed since the show (date kept in the invariant culture).
+    [Theory]
+    [InlineData(null, null)]
+    [InlineData("en-US", "th-TH")]
+    public void DailyRewardPaysFiveGemsOnceADay(string shownIn, string checkedIn)
     {
-        SeenMapTutorial();
-        PlayerPrefs.SetString("LastDaylyRewardDate", DateTime.Now.AddDays(-1).ToString());
-        CollectedResourcesManager.Instance.CoinsCount = 300;
-        OpenMap(() => DailyRewardMap());
+        var culture = CultureInfo.CurrentCulture;
+        void Device(string name) { if (name != null) CultureInfo.CurrentCulture = new CultureInfo(name); }
+        try
+        {
+            Device(shownIn);
+            SeenMapTutorial();
+            PlayerPrefs.SetString("LastDaylyRewardDate", DateTime.Now.AddDays(-1).ToString());
+            CollectedResourcesManager.Instance.CoinsCount = 300;
+            OpenMap(() => DailyRewardMap());
 
-        EngineHost.Run(1.3f);
-        Assert.False(LiveModal.rootBody.activeSelf);
-        EngineHost.Run(0.3f);
-        Assert.True(LiveModal.rootBody.activeSelf, "the wallet's coins are no pending loot: the modal shows by itself");
-        Assert.Equal(new[] { "5", "10" }, new[] { LiveModal.regularRewardText.text, LiveModal.bigRewardText.text });
-        Assert.Equal(DateTime.Now.Date, DateTime.Parse(PlayerPrefs.GetString("LastDaylyRewardDate")).Date);
+            EngineHost.Run(1.3f);
+            Assert.False(LiveModal.rootBody.activeSelf);
+            EngineHost.Run(0.3f);
+            Assert.True(LiveModal.rootBody.activeSelf, "the wallet's coins are no pending loot: the modal shows by itself");
+            Assert.Equal(new[] { "5", "10" }, new[] { LiveModal.regularRewardText.text, LiveModal.bigRewardText.text });
+            Assert.Equal(DateTime.Now.Date, DateTime.Parse(PlayerPrefs.GetString("LastDaylyRewardDate")).Date);
 
-        EventSystem.Click(ModalButton("TakeButton").gameObject);
-        EventSystem.Click(ModalButton("TakeButton").gameObject);
-        EngineHost.Run(1.5f);
-        Assert.Equal(5, CollectedResourcesManager.Instance.GemsCount);
-        Assert.Equal(300, CollectedResourcesManager.Instance.CoinsCount);
-        Assert.True(LiveModal.animator.IsTriggerSet("close"));
-        Assert.Equal(new[] { "ShowDaily", "GetDaily" }, Amplitude.Instance.Events);
+            EventSystem.Click(ModalButton("TakeButton").gameObject);
+            EventSystem.Click(ModalButton("TakeButton").gameObject);
+            EngineHost.Run(1.5f);
+            Assert.Equal(5, CollectedResourcesManager.Instance.GemsCount);
+            Assert.Equal(300, CollectedResourcesManager.Instance.CoinsCount);
+            Assert.True(LiveModal.animator.IsTriggerSet("close"));
+            Assert.Equal(new[] { "ShowDaily", "GetDaily" }, Amplitude.Instance.Events);
 
-        SceneManager.LoadScene("LevelSelector");
-        EngineHost.Run(3f);
-        Assert.Null(LiveModal);
+            Device(checkedIn);
+            SceneManager.LoadScene("LevelSelector");
+            EngineHost.Run(3f);
+            Assert.Null(LiveModal);
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 
     // J7: the big reward plays an ad, then pays 10 gems.
