@@ -124,18 +124,39 @@ public class FlightTests : GameTest
     }
 
     // J23: a pick-up switches on its ability alone; after the eat animation it fires; bullets kill a monkey ahead.
+    // J23 (mend): a shooter picked up while a finger holds the ability button fires at once (held); the fireball's
+    // TryMakeShoot fires one bullet; J23/J10 (mend): one bought extra iceball shot goes up and down in turn (upgraded).
     [Theory]
     [InlineData(typeof(FireballPickUp), 0)]
     [InlineData(typeof(IceBallPickUp), 1)]
     [InlineData(typeof(ShieldPickUp), 2)]
     [InlineData(typeof(FlamePickUp), 3)]
-    public void PickedUpAbilityFires(Type pickUp, int ability)
+    [InlineData(typeof(FireballPickUp), 0, true)]
+    [InlineData(typeof(IceBallPickUp), 1, true)]
+    [InlineData(typeof(IceBallPickUp), 1, false, true)]
+    public void PickedUpAbilityFires(Type pickUp, int ability, bool held = false, bool upgraded = false)
     {
         var s = LevelScene.Load();
+        if (upgraded)
+        {
+            PlayerPrefs.SetInt(CageType.MASTER_ICE_ADDITIONAL_DIRECTION.ToString(), 1);
+            var file = s.dragon.iceballShooter.GetComponent<IceballShootingAbility>().iceballShooterUpgradesFile;
+            file.additionalDirectionsCageType = CageType.MASTER_ICE_ADDITIONAL_DIRECTION;
+            file.iceballAditionalDirectionsUpgradesLevels.level1 = new IcebalAditionalShotsUpgrade { aditionalShotsInARowNumber = 1 };
+        }
         s.TakeOff();
+        if (held)
+        {
+            Put(s, Vector3.zero, ability == 0 ? typeof(IceBallPickUp) : typeof(FireballPickUp));
+            EngineHost.Run(0.1f);
+            s.Eat();
+            EventSystem.PointerDown(s.abilityButton.buttonProtect.gameObject, new Vector2(1850, 50));
+            EngineHost.Run(0.2f);
+        }
         var monkey = Monkey(s, new Vector3(8, 0));
         Put(s, Vector3.zero, pickUp);
         EngineHost.Run(0.1f);
+        if (held) Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType(ability == 0 ? typeof(FireBallBehaviour) : typeof(IceBallBullet)));
         var objects = new[] { s.dragon.fireballShooter, s.dragon.iceballShooter, s.dragon.shield, s.dragon.flame };
         Assert.Equal((AbilityManager.ActiveAbilities)ability, s.dragon.currentActiveAbility);
         for (var i = 0; i < 4; i++) Assert.Equal(i == ability, objects[i].activeSelf);
@@ -148,6 +169,18 @@ public class FlightTests : GameTest
         Assert.Same(button.abilitySprites[ability].sourceSprite, button.sourceImage.sprite);
         Assert.InRange(button.circleImage.fillAmount, 0.5f, 0.9f);
         Assert.Equal(ability < 2 ? 1 : 0, monkey.monkeyAnimator.TriggerSetCount("Die"));
+        if (upgraded)
+        {
+            var ys = Array.ConvertAll(UnityEngine.Object.FindObjectsOfType<IceBallBullet>(), b => b.transform.position.y - s.dragon.transform.position.y);
+            Assert.Contains(ys, y => y > 1f);
+            Assert.Contains(ys, y => y < -1f);
+        }
+        if (ability == 0)
+        {
+            var fireballs = UnityEngine.Object.FindObjectsOfType<FireBallBehaviour>().Length;
+            s.dragon.fireballShooter.GetComponent<FireballShootingAbility>().TryMakeShoot();
+            Assert.Equal(fireballs + 1, UnityEngine.Object.FindObjectsOfType<FireBallBehaviour>().Length);
+        }
     }
 
     static MonkeyBehaviour Monkey(LevelScene s, Vector3 offset)
@@ -183,7 +216,7 @@ public class FlightTests : GameTest
     }
 
     // J24: coins of a group counted on the HUD; the last one's combo bonus flies to the counter with their total; the magnet pulls coins in;
-    // gems taken are counted (mend).
+    // gems taken are counted (mend); a group whose root is a coin too counts that coin once in its bonus (mend).
     [Fact]
     public void CoinsComboAndMagnetFillTheCounter()
     {
@@ -217,6 +250,18 @@ public class FlightTests : GameTest
         Put<RedGem>(s, Vector3.zero);
         EngineHost.Run(0.2f);
         Assert.Equal("2", s.gems.text);
+
+        EngineHost.Build(() =>
+        {
+            var second = Put<CoinCollectable>(s, new Vector3(2, 0)).gameObject.AddComponent<CoinsCollectCombobonusListener>();
+            second.comboBonusPrefab = group.comboBonusPrefab;
+            Put<CoinCollectable>(s, new Vector3(1, 0)).transform.SetParent(second.transform);
+        });
+        EngineHost.Run(1f);
+        Assert.Equal("9", s.coins.text);
+        flying = GameObject.Find("ComboBonus(Clone)");
+        Assert.True(EngineHost.RunUntil(() => !flying.activeSelf, 3f));
+        Assert.Equal("11", s.coins.text);
     }
 
     // J25: a hazard that keeps touching takes one heart per invulnerability; the last kills once, pauses time,
