@@ -1,6 +1,7 @@
 // J2 intro movie, J14 chest and portals screen, J15 wheel minigame; and the rules they rest on.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -17,6 +18,13 @@ public class ChestAndWheelTests : ChestSceneTest
     IntroMovie _intro;
     Animator _movie;
     int _nextLoads;
+    readonly CultureInfo _culture = CultureInfo.CurrentCulture;
+
+    public override void Dispose() // a test that changes the device's culture gets it back, as in a finally
+    {
+        CultureInfo.CurrentCulture = _culture;
+        base.Dispose();
+    }
 
     void OpenIntro()
     {
@@ -109,13 +117,20 @@ public class ChestAndWheelTests : ChestSceneTest
         Assert.Equal(1, PlayerPrefs.GetInt("AllKeysCollected"));
     }
 
-    [Fact] // J14: each portal's window starts when the windows before it have run
+    [Fact] // J14: each portal's window starts when the windows before it have run (mend: starts saved in the invariant culture, so a later session under another culture reads them)
     public void PortalWindowsAreChainedOneAfterAnother()
     {
+        PlayerPrefs.SetInt("ChestFallAnimationIsShown", 1);
+        CultureInfo.CurrentCulture = new CultureInfo("en-US"); // the session that saves the starts
         OpenChestScreen(3);
-        var starts = Portals.Select(p => DateTime.Parse(PlayerPrefs.GetString("PortalTimerStartedTime" + p.name))).ToArray();
+        var starts = Portals.Select(p => DateTime.Parse(PlayerPrefs.GetString("PortalTimerStartedTime" + p.name), CultureInfo.InvariantCulture)).ToArray();
         Assert.Equal(1800, (starts[1] - starts[0]).TotalSeconds, 1.0);
         Assert.Equal(3600, (starts[2] - starts[0]).TotalSeconds, 1.0);
+
+        CultureInfo.CurrentCulture = new CultureInfo("th-TH"); // the device's culture changed: a later session reads them
+        SceneManager.LoadScene("ChestPortalMenu");
+        EngineHost.Step();
+        Assert.StartsWith("00:29:", Portals[0].timer.timerText.text);
     }
 
     [Fact] // J14: the open window runs out (wall clock): it closes, the next portal opens
@@ -138,14 +153,16 @@ public class ChestAndWheelTests : ChestSceneTest
         Assert.True(Portals[0].crystalPanel.crystalPanel.activeSelf);
     }
 
-    [Fact] // J14: back after a window: the next portal is open, the closed one reopens for gems
-    public void AClosedPortalReopensForGemsAndThenTakesCoins()
+    [Theory] // J14: back after a window: the next portal is open, the closed one reopens for gems (mend: a second entry while the level loads takes no coins)
+    [InlineData(400)]
+    [InlineData(760)]
+    public void AClosedPortalReopensForGemsAndThenTakesCoins(int coins)
     {
         PlayerPrefs.SetInt("ChestFallAnimationIsShown", 1);
         SaveStart("PortalTimerStartedTime", "Portal1", 1900);
         SaveStart("PortalTimerStartedTime", "Portal2", 100);
         Wallet.GemsCount = 10;
-        Wallet.CoinsCount = 400;
+        Wallet.CoinsCount = coins;
         OpenChestScreen();
 
         var closed = Portals[0];
@@ -165,16 +182,21 @@ public class ChestAndWheelTests : ChestSceneTest
         Assert.StartsWith("00:29:", closed.crystalPanel.timer.timerText.text);
 
         Click(closed.crystalPanel.timerPanel);
-        Assert.Equal(40, Wallet.CoinsCount);
+        Assert.Equal(coins - 360, Wallet.CoinsCount);
+        Click(Portals[1].startLevelButton); // the open portal tapped while the first entry loads
+        Assert.Equal(coins - 360, Wallet.CoinsCount);
         Assert.True(EngineHost.RunUntil(() => ActiveScene == "Survive1", 2f));
     }
 
-    [Fact] // J14: after the chest falls, the free portal enters for nothing, once, with no timers
-    public void TheFreePortalEntersForNothingOnce()
+    [Theory] // J14: after the chest falls, the free portal enters for nothing, once, with no timers (mend: a chest animator without the fall's exit event opens it at once, no error)
+    [InlineData(true)]
+    [InlineData(false)]
+    public void TheFreePortalEntersForNothingOnce(bool fallEvent)
     {
-        OpenChestScreen(firstFree: true);
+        OpenChestScreen(firstFree: true, fallEvent: fallEvent);
         var free = Portals[0].startLevelForFreeButton;
-        Assert.False(free.activeSelf);
+        Assert.Equal(1, Screen.chest.animator.TriggerSetCount("fall"));
+        Assert.Equal(!fallEvent, free.activeSelf);
         Screen.chest.animator.Play("fall");
         EngineHost.Step();
         Screen.chest.animator.Play("Idle"); // the fall clip ends
@@ -269,9 +291,10 @@ public class ChestAndWheelTests : ChestSceneTest
         Assert.True(bow.arrow.gameObject.activeSelf);
     }
 
-    [Fact] // J15: map wheel: arrows for ads, then its timer; closing goes back to the map
+    [Fact] // J15: map wheel: arrows for ads, then its timer; closing goes back to the map (mend: its start saved in the invariant culture, so the map reads it under another culture)
     public void MapWheelWaitsOnItsTimerAfterTheLastAd()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("en-US"); // the session that starts the timer
         PlayerPrefs.SetInt("AdsShownTimes", 2);
         OpenWheelScene("MinigameScene", map: true);
         LandOnPedestal();
@@ -292,6 +315,8 @@ public class ChestAndWheelTests : ChestSceneTest
         Assert.Equal(200, Wallet.coinsToAdd);
         Menu.transition.TransitionOutFinished(); // the transition's out clip event
         Assert.True(EngineHost.RunUntil(() => ActiveScene == "LevelSelector", 1f));
+        CultureInfo.CurrentCulture = new CultureInfo("th-TH"); // the device's culture changed
+        Assert.StartsWith("19:5", MapWheelButton().timer.timerText.text);
     }
 
     [Theory] // J15: map wheel reopened: timer still runs (no ads) or is over (ads again)
@@ -311,12 +336,8 @@ public class ChestAndWheelTests : ChestSceneTest
         Assert.Equal(adsOffered ? 0 : 3, PlayerPrefs.GetInt("AdsShownTimes"));
     }
 
-    [Theory] // J15: the map's wheel button jumps when the wheel is ready, else shows the time left
-    [InlineData(false)]
-    [InlineData(true)]
-    public void MapWheelButtonShowsTheTimerWhileItRuns(bool running)
+    StartMinigamePanel MapWheelButton()
     {
-        if (running) SaveStart("TimerCountDownStartedTime", "", 60);
         StartMinigamePanel panel = null;
         EngineHost.Build(() =>
         {
@@ -325,6 +346,16 @@ public class ChestAndWheelTests : ChestSceneTest
             panel.buttonAnimator = panel.gameObject.AddComponent<Animator>();
         });
         EngineHost.Step();
+        return panel;
+    }
+
+    [Theory] // J15: the map's wheel button jumps when the wheel is ready, else shows the time left
+    [InlineData(false)]
+    [InlineData(true)]
+    public void MapWheelButtonShowsTheTimerWhileItRuns(bool running)
+    {
+        if (running) SaveStart("TimerCountDownStartedTime", "", 60);
+        var panel = MapWheelButton();
         Assert.Equal(!running, panel.buttonAnimator.IsTriggerSet("jump"));
         Assert.Equal(running, panel.timer.visualRoot.activeSelf);
         Assert.StartsWith(running ? "18:5" : "", panel.timer.timerText.text);

@@ -50,15 +50,15 @@ public abstract class ChestSceneTest : GameTest
         return p;
     }
 
-    protected void OpenChestScreen(int portals = 2, bool firstFree = false)
+    protected void OpenChestScreen(int portals = 2, bool firstFree = false, bool fallEvent = true)
     {
-        BuildList(("ChestPortalMenu", () => BuildChestScreen(portals, firstFree)),
+        BuildList(("ChestPortalMenu", () => BuildChestScreen(portals, firstFree, fallEvent)),
             ("Survive1", null), ("Survive2", null), ("Survive3", null), ("LevelSelector", null));
         SceneManager.LoadScene(0);
         EngineHost.Step();
     }
 
-    void BuildChestScreen(int count, bool firstFree)
+    void BuildChestScreen(int count, bool firstFree, bool fallEvent)
     {
         InAppPanels();
         var s = Screen = Make<ChestAndPortalsController>("ChestAndPortals");
@@ -67,7 +67,7 @@ public abstract class ChestSceneTest : GameTest
         s.transition.exitAnimation = new AnimationClip("sceneFinish", 1f);
         s.chest = Make<ChestWithBonus>("Chest");
         s.chest.animator = s.chest.gameObject.AddComponent<Animator>();
-        s.chest.animator.AddBehaviour("fall", ScriptableObject.CreateInstance<AnimatorOnStateExitSendMessage>());
+        if (fallEvent) s.chest.animator.AddBehaviour("fall", ScriptableObject.CreateInstance<AnimatorOnStateExitSendMessage>());
         s.chest.locks = new GameObject[3 * count];
         for (var i = 0; i < s.chest.locks.Length; i++) (s.chest.locks[i] = new GameObject("Lock")).transform.SetParent(s.chest.transform);
         s.keysCountersPanel = Ui<Image>("KeysCounters").gameObject;
