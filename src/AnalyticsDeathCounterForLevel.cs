@@ -1,7 +1,7 @@
 /*
  * Counts player deaths per scene in a static dictionary that every instance shares. The count is
- * logged to Amplitude when the level-finish event fires, when the app quits, or on the first frame
- * after the app has been out of focus for one hour. Each send resets the active scene's count to zero, and the background send
+ * logged to Amplitude at the level-finish event, at quit, or on the first frame an hour after the
+ * app loses focus. Each send resets the active scene's count to zero, and the background send
  * clears all scenes. The event name is the count in parentheses, then the death prefix, the scene
  * name and a postfix. For example, three deaths in FirstTutorialLevel at finish give
  * "(3)death(tutor)finish".

@@ -1,7 +1,7 @@
 /*
  * Sends an AppsFlyer tutorial-completion event when the player enters this trigger, records a
- * PlayerPrefs flag after sending and removes itself. On Start, the component destroys itself if that flag is already
- * set, so the event is sent only once per install.
+ * PlayerPrefs flag after sending and removes itself. On Start, the component destroys itself if
+ * that flag is already set, so the event is sent only once per install.
  */
 using System.Collections.Generic;
 using UnityEngine;
