@@ -11,9 +11,9 @@ public class PrincessFlyAwaySketch : MonoBehaviour
     {
         if (animator.GetBehaviours<AnimatorOnStateExitSendMessage>() != null)
         {
-            var kek = animator.GetBehaviours<AnimatorOnStateExitSendMessage>();
-            AnimatorOnStateExitSendMessage lol = kek[0];
-            lol.StateFinished += OnStateExit;
+            var messageSenders = animator.GetBehaviours<AnimatorOnStateExitSendMessage>();
+            AnimatorOnStateExitSendMessage messageSender = messageSenders[0];
+            messageSender.StateFinished += OnStateExit;
         }
     }
 
