@@ -98,7 +98,7 @@ public class TutorialFullMountain : MonoBehaviour
 
     private void ShowAdsDragonIfNeeded() {
         if (IsFirstCheckPointReached) {
-            (adsDragon as AdsDragomTutorialBehaviour).gameObject.SetActive(true);
+            adsDragon.gameObject.SetActive(true);
             _verticalScrollRectSnap.scrollDownDuration = 0f;
             _prevScrollSpeed = _verticalScrollRectSnap.defaultSpeed;
             _verticalScrollRectSnap.defaultSpeed = float.MaxValue;
@@ -167,15 +167,14 @@ public class TutorialFullMountain : MonoBehaviour
 
     private void CageBreakTutorial(CageType type) {
         cagesTargetPlace.GetComponent<DropZone>().OnCageDropped += OnCageDropped;
-        Transform cage = System.Array.Find<DraggableCage>(cagesContent.GetComponentsInChildren<DraggableCage>(), c => c.cageInfo.cageType == type).transform as Transform;
+        Transform cage = System.Array.Find<DraggableCage>(cagesContent.GetComponentsInChildren<DraggableCage>(), c => c.cageInfo.cageType == type).transform;
         if(type == CageType.MASTER_ADS_REVIVE) {
             cage.GetComponent<DraggableCage>().coinsBonus = _bonus;
             _bonus = 2500;
         }
-        RectTransform bHole = blackHoleTransform;
         Vector3 cagePos = cage.position;
         fingerTransform.position = cagePos;
-        bHole.position = cagePos;
+        blackHoleTransform.position = cagePos;
 
         fingerAnimator.SetBool("Swipe", true);
         panelParent.SetActive(true);
