@@ -89,8 +89,7 @@ public class TutorialInMountain : MonoBehaviour
 
         var targetCage = Array.Find(cagesContent.GetComponentsInChildren<DraggableCage>(), c => c.cageInfo.cageType == CageType.MASTER_HEART_1);
 
-        Transform currentTransform = targetCage.transform;
-        fingerTransform.position = blackHoleTransform.position = currentTransform.position;
+        fingerTransform.position = blackHoleTransform.position = targetCage.transform.position;
         
         fingerAnimator.SetBool("Swipe", true);
         
