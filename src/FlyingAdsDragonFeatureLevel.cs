@@ -8,10 +8,10 @@ public class FlyingAdsDragonFeatureLevel : MonoBehaviour
 
     public void MoveToPoint(Transform target, TweenCallback onComplete)
     {
-        Vector3 sourcePosition = target.position;
-        sourcePosition = new Vector3(sourcePosition.x, sourcePosition.y, dragon.position.z);
+        Vector3 targetPosition = target.position;
+        targetPosition = new Vector3(targetPosition.x, targetPosition.y, dragon.position.z);
 
-        dragon.DOMove(sourcePosition, moveSpeed).SetEase(Ease.InOutExpo).SetSpeedBased(true).OnComplete(onComplete);
+        dragon.DOMove(targetPosition, moveSpeed).SetEase(Ease.InOutExpo).SetSpeedBased(true).OnComplete(onComplete);
     }
 
     public void SetDragonUnderScreen()
