@@ -157,11 +157,11 @@ public class TutorialFirstLevelMainScript : MonoBehaviour
 
     private bool CheckIfDragonSavedAndOpenedInMountain(CageType cateType, bool isToCheckForOpened = true)
     {
-        Dictionary<string,List<DragonCageInfo>> leagueDictionary = Tiny.Json.Decode<Dictionary<string,List<DragonCageInfo>>>(PlayerPrefs.GetString("DragonCageStatistics"));
-        if (leagueDictionary == null || leagueDictionary.Keys.Count == 0)
+        Dictionary<string,List<DragonCageInfo>> dragonCageStatistics = Tiny.Json.Decode<Dictionary<string,List<DragonCageInfo>>>(PlayerPrefs.GetString("DragonCageStatistics"));
+        if (dragonCageStatistics == null || dragonCageStatistics.Keys.Count == 0)
             return false;
         
-        foreach (var kvp in leagueDictionary)
+        foreach (var kvp in dragonCageStatistics)
         {
             List<DragonCageInfo> dragonList = kvp.Value;
             for (int i = 0; i < dragonList.Count; i++)
