@@ -238,9 +238,9 @@ public class FeatureLevelController : MonoBehaviour
 
     private void CheckMoney()
     {
-        int val = CollectedResourcesManager.Instance.CoinsCount;
-        CheckAndRestoreValueOfKey("TutorFeatureLevelCoinsOnStart", ref val);
-        CollectedResourcesManager.Instance.CoinsCount = val;
+        int coinsVal = CollectedResourcesManager.Instance.CoinsCount;
+        CheckAndRestoreValueOfKey("TutorFeatureLevelCoinsOnStart", ref coinsVal);
+        CollectedResourcesManager.Instance.CoinsCount = coinsVal;
 
         int gemsVal = CollectedResourcesManager.Instance.GemsCount;
         CheckAndRestoreValueOfKey("TutorFeatureLevelGemsOnStart", ref gemsVal);
