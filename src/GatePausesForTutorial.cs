@@ -14,9 +14,9 @@ public class GatePausesForTutorial : MonoBehaviour
         TutorialFirstLevelMainScript.GatesShouldBePaused -= DoPause;
     }
 
-    public void DoPause(bool val)
+    public void DoPause(bool isPaused)
     {
-        if (val)
+        if (isPaused)
             transform.DOPause();
         else
             transform.DOPlay();

@@ -144,9 +144,9 @@ public class TutorialFirstLevelMainScript : MonoBehaviour
         _tutorialCameFromBoosters = true;
     }
 
-	public static void PauseGates(bool val)
+	public static void PauseGates(bool isPaused)
 	{
-		if (GatesShouldBePaused != null) GatesShouldBePaused(val);
+		if (GatesShouldBePaused != null) GatesShouldBePaused(isPaused);
 	}
 
 	private void BoosterManagerOnFireWaveBoght()
@@ -181,9 +181,9 @@ public class TutorialFirstLevelMainScript : MonoBehaviour
         return false;
     }
     
-    private void SetActiveIfNotNull(GameObject go, bool val)
+    private void SetActiveIfNotNull(GameObject go, bool isActive)
     {
-        if (go) go.SetActive(val);
+        if (go) go.SetActive(isActive);
     }
 
     public void OnSaveDragonTrigger()
