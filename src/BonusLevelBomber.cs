@@ -173,9 +173,9 @@ public class BonusLevelBomber : MonoBehaviour
         var newBomb = Instantiate(prefab, bombingSettings.bombSpawners[spawnerIndex].position, prefab.transform.rotation);
         var heightToMove = _mainCam.ViewportToWorldPoint(new Vector2(0, -1) ).y;
         newBomb.transform.DOMoveY(heightToMove, bombingSettings.BombSpeed).SetSpeedBased().SetEase(Ease.Linear);
-        if (newBomb.CompareTag("AbilityPickup") && (bool)newBomb.GetComponent<ShieldPickUp>())
+        if (newBomb.CompareTag("AbilityPickup") && newBomb.GetComponent<ShieldPickUp>())
             newBomb.GetComponent<ShieldPickUp>().isResetable = false;
-        if ((bool)newBomb.GetComponent<Box>())
+        if (newBomb.GetComponent<Box>())
             newBomb.transform.localScale *= 2f;
         Destroy(newBomb, 5f);
     }

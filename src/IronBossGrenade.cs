@@ -65,7 +65,7 @@ public class IronBossGrenade : MonoBehaviour {
         // is destroyed either way.
         if (GetComponent<Renderer>().isVisible)
         {
-            var explodeObj = (GameObject)Instantiate(explode, transform.position, Quaternion.identity);
+            var explodeObj = Instantiate(explode, transform.position, Quaternion.identity);
             Destroy(explodeObj, explodeObj.GetComponent<Animation>().clip.length);
 			TTPlayClipAtPoint.playClipAtPoint(explodeSound.clip, transform.position, audioGroupMixer.mixerGroup, true, true);
         }

@@ -194,7 +194,7 @@ public class SnakeBossScript : MonoBehaviour
 			for (int i = 0; i < patterns.Length; i++)
 			{
 				yield return new WaitForSeconds(this.patternCoolDown);
-				GameObject pattern = (GameObject) Instantiate(this.patterns[i].gameObject,
+				GameObject pattern = Instantiate(this.patterns[i].gameObject,
 					this.cannonObject.position, Quaternion.identity);
 				// Viewport x of -1 lies a full screen width left of the left edge. The move is
 				// speed based, so waveSpeed is in units per second, and each pattern is destroyed

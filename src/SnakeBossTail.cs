@@ -173,7 +173,7 @@ public class SnakeBossTail : MonoBehaviour
 	private void MakeNewPlusMinusAnimation(Transform segment, bool isPlus)
 	{
 		GameObject animation =
-			(GameObject) Instantiate(
+			Instantiate(
 				this.animationPlusMinusPrefab.gameObject,
 				segment.position, Quaternion.identity);
 		SnakeBossPartAddRemoveAnimationUnit addRemoveUnit =
