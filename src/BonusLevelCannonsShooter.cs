@@ -69,14 +69,12 @@ public class BonusLevelCannonsShooter : MonoBehaviour
 
     Transform[] GetTransformsArrayForTargeting(TrajectroyType[] trajectories)
     {
-        Transform[] array = new Transform[] { };
         var list = new System.Collections.Generic.List<Transform>();
         for (int i = 0; i < trajectories.Length; i++)
         {
             list.Add(GetTargetFromTransform(trajectories[i]));
         }
-        array = list.ToArray();
-        return array;
+        return list.ToArray();
     }
 
     void SendPatternDoneEvent()
