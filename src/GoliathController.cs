@@ -463,8 +463,8 @@ public class GoliathController : MonoBehaviour
     void MakeBox()
     {
         PlaySoundAtPoint(boxDropSound);
-        var named = Random.Range(0, boxPrefabs.Length);
-        var prefab = boxPrefabs[named].gameObject;
+        var index = Random.Range(0, boxPrefabs.Length);
+        var prefab = boxPrefabs[index].gameObject;
         var instant = Instantiate(prefab, boxSpawner.position, Quaternion.identity);
         instant.transform.localScale = instant.transform.localScale * 2f;
         var box = instant.GetComponent<Box>();
