@@ -149,9 +149,9 @@ public class KeyAppearTimerSettings
         timerObjects.SetActive(isOn);
     }
 
-    public void SetFillAmount(float val)
+    public void SetFillAmount(float amount)
     {
-        progressImage.fillAmount = val;
+        progressImage.fillAmount = amount;
     }
 
     public bool IsActive { get { return timerObjects.activeSelf; } }

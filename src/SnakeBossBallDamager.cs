@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class SnakeBossBallDamager : TriggerObject
 {
-    public void EnableScript(bool val)
+    public void EnableScript(bool isEnabled)
     {
-        GetComponent<BoxCollider2D>().enabled = val;
+        GetComponent<BoxCollider2D>().enabled = isEnabled;
     }
 }
