@@ -38,8 +38,7 @@ public class AudioAttributeClass
 				}
 
 
-				var val = MusicManagerAssetLoader.musicManager.audioClips[index];
-				_clip = val.clip;
+				_clip = MusicManagerAssetLoader.musicManager.audioClips[index].clip;
 			}
 			return _clip;
 		}

@@ -38,8 +38,7 @@ public class MixerAttributeClass
 				}
 
 
-				var val = MusicManagerAssetLoader.musicManager.audioMixers[index];
-				_mixer = val.mixer;
+				_mixer = MusicManagerAssetLoader.musicManager.audioMixers[index].mixer;
 			}
 			return _mixer;
 		}

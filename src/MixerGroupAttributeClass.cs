@@ -39,8 +39,7 @@ public class MixerGroupAttributeClass
 				}
 
 
-				var val = MusicManagerAssetLoader.musicManager.audioMixerGroups[index];
-				_mixerGroup = val.mixerGroup;
+				_mixerGroup = MusicManagerAssetLoader.musicManager.audioMixerGroups[index].mixerGroup;
 			}
 			return _mixerGroup;
 		}
