@@ -4,7 +4,6 @@ public class MoveObjectToFronInHierarchy : MonoBehaviour {
 
     private void OnEnable()
     {
-        var countChilds = transform.parent.childCount;
-        transform.SetSiblingIndex(countChilds);
+        transform.SetSiblingIndex(transform.parent.childCount);
     }
 }

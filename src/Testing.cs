@@ -12,8 +12,7 @@ public class Testing : MonoBehaviour
         AddNewCage(CageType.MASTER_ICE_DURATION, cages);
         Dictionary<string, List<DragonCageInfo>> allCages = new Dictionary<string, List<DragonCageInfo>>();
         allCages["1"] = cages;
-        var test = Tiny.Json.Encode(allCages, false);
-        PlayerPrefs.SetString("DragonCageStatistics", test);
+        PlayerPrefs.SetString("DragonCageStatistics", Tiny.Json.Encode(allCages, false));
     }
     void AddNewCage(CageType type, List<DragonCageInfo> dragonCageInfo)
     {
