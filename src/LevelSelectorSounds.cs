@@ -26,7 +26,7 @@ public class LevelSelectorSounds : MonoBehaviour
     public MixerGroupAttributeClass audioGroupMixer;
     
     private AudioSource _wheelAudioSource;
-    private bool wheelFlag;
+    private bool wheelSoundLocked;
     
     
     private void Awake()
@@ -76,7 +76,7 @@ public class LevelSelectorSounds : MonoBehaviour
 
     public void PlayWheelSound(bool startPlay)
     {
-        if (wheelFlag)
+        if (wheelSoundLocked)
         {
             return;   
         }
@@ -95,11 +95,11 @@ public class LevelSelectorSounds : MonoBehaviour
 
     private IEnumerator WheelSoundCounter()
     {
-        wheelFlag = true;
+        wheelSoundLocked = true;
         
         yield return new WaitForSeconds(0.6f);
 
-        wheelFlag = false;
+        wheelSoundLocked = false;
         
         if (_wheelAudioSource)
         {

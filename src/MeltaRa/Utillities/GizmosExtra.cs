@@ -11,13 +11,13 @@ namespace MeltaRa.Utillities {
         public static void GizmosDrawCircle( Vector3 position, Vector3 up, float size, int divisions ) {
             // The starting radius vector is forward scaled to size, turned as up is turned from Y,
             // so it lies across up whichever way up points.
-            var ve = Quaternion.FromToRotation(Vector3.up, up) * (Vector3.forward * size);
+            var radius = Quaternion.FromToRotation(Vector3.up, up) * (Vector3.forward * size);
             for (int i = 0; i < divisions; i++) {
                 // Each step turns by 360/divisions degrees about up, so 8 divisions give 45°
                 // chords and the last chord returns to the start.
-                var ve2 = Quaternion.AngleAxis((360f / divisions), up) * (ve);
-                Gizmos.DrawLine(position + ve, position + ve2);
-                ve = ve2;
+                var nextRadius = Quaternion.AngleAxis((360f / divisions), up) * (radius);
+                Gizmos.DrawLine(position + radius, position + nextRadius);
+                radius = nextRadius;
             }
         }
 
