@@ -28,11 +28,11 @@ public class CharacterSoundController : MonoBehaviour {
 	//---------------------------------PUBLICS------------------------------------------
 	//resolving what sound shuld be played for current ActiveAbility()
 	public void PlayAbilityFireSound (int abilityIndex) {
-		if(abilityIndex == 0)
+		if(abilityIndex == (int)AbilityManager.ActiveAbilities.FireBall)
 			PlaySound(fireballUsageSound);
-		if(abilityIndex == 1)
+		if(abilityIndex == (int)AbilityManager.ActiveAbilities.Iceball)
 			PlaySound(iceballUsageSound);
-		if(abilityIndex == 3)
+		if(abilityIndex == (int)AbilityManager.ActiveAbilities.Electro)
 			PlaySound(electroUsageSound);
 	}
 	//--------------------------------PRIVATE---------------------------------------
