@@ -12,7 +12,7 @@ using UnityEngine;
 public class GameLayers : MonoBehaviour
 {
 	/// <summary>
-	/// The PLAYE r_ PREFAB.
+	/// The PLAYER.
 	/// </summary>
 	public const string PLAYER = "Player";
 	
@@ -37,7 +37,7 @@ public class GameLayers : MonoBehaviour
 	public const string BOSSPROJECTILE = "BossProjectile";
 	
 	/// <summary>
-	/// The BOSSPROJECTILE.
+	/// The BOSSPROJECTILERETURNED.
 	/// </summary>
 	public const string BOSSPROJECTILERETURNED = "BossProjectileReturned";
 
@@ -70,10 +70,10 @@ public class GameLayers : MonoBehaviour
 	
 	
 	/// <summary>
-	/// Gets the PL a y e r_ laye.
+	/// Gets the PLAYER layer.
 	/// </summary>
 	/// <value>
-	/// The PL a y e r_ laye.
+	/// The PLAYER layer.
 	/// </value>
 	public static int PLAYERLayer{
 		get {
@@ -84,10 +84,10 @@ public class GameLayers : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Gets the PARALLAX laye.
+	/// Gets the PARALLAX layer.
 	/// </summary>
 	/// <value>
-	/// The PARALLAX laye.
+	/// The PARALLAX layer.
 	/// </value>
 	public static int PARALLAXLayer{
 		get {
@@ -96,10 +96,10 @@ public class GameLayers : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Gets the GROUN d_ laye.
+	/// Gets the GROUND layer.
 	/// </summary>
 	/// <value>
-	/// The GROUN d_ laye.
+	/// The GROUND layer.
 	/// </value>
 	public static int GROUNDLayer{
 		get {
@@ -108,10 +108,10 @@ public class GameLayers : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Gets the BOS s_ laye.
+	/// Gets the BOSS layer.
 	/// </summary>
 	/// <value>
-	/// The BOS s_ laye.
+	/// The BOSS layer.
 	/// </value>
 	public static int BOSSLayer{
 		get {
@@ -120,10 +120,10 @@ public class GameLayers : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Gets the BOSSPROJECTIL eLayer.
+	/// Gets the BOSSPROJECTILE layer.
 	/// </summary>
 	/// <value>
-	/// The BOSSPROJECTIL e_ laye.
+	/// The BOSSPROJECTILE layer.
 	/// </value>
 	public static int BOSSPROJECTILELayer{
 		get {
@@ -132,23 +132,22 @@ public class GameLayers : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Gets the BOSSPROJECTIL eLayer.
+	/// Gets the BOSSPROJECTILERETURNED layer.
 	/// </summary>
 	/// <value>
-	/// The BOSSPROJECTIL e_ laye.
+	/// The BOSSPROJECTILERETURNED layer.
 	/// </value>
 	public static int BOSSPROJECTILERETURNEDLayer{
-		// Looks up a different name from BOSSPROJECTILELayer, despite the copied doc comment.
 		get {
 			return LayerMask.NameToLayer(BOSSPROJECTILERETURNED);
 		}
 	}
 
 	/// <summary>
-	/// Gets the DEFAUL t_ laye.
+	/// Gets the DEFAULT layer.
 	/// </summary>
 	/// <value>
-	/// The DEFAUL t_ laye.
+	/// The DEFAULT layer.
 	/// </value>
 	public static int DEFAULTLayer{
 		get {
