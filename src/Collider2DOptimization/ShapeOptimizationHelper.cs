@@ -62,7 +62,7 @@ namespace Collider2DOptimization
         }
 
         /// <summary>
-        /// Douglases the peucker reduction_recursive.
+        /// The recursive step of DouglasPeuckerReduction, for the span from firstPoint to lastPoint.
         /// </summary>
         /// <param name="points">The points.</param>
         /// <param name="firstPoint">The first point.</param>
@@ -104,9 +104,9 @@ namespace Collider2DOptimization
         /// <summary>
         /// The distance of a point from a line made from point1 and point2.
         /// </summary>
-        /// <param name="Point1">The PT1.</param>
-        /// <param name="Point2">The PT2.</param>
-        /// <param name="Point">The p.</param>
+        /// <param name="Point1">The first point of the line.</param>
+        /// <param name="Point2">The second point of the line.</param>
+        /// <param name="Point">The point whose distance is measured.</param>
         /// <returns></returns>
         public static Double PerpendicularDistance(Vector2 Point1, Vector2 Point2, Vector2 Point)
         {
