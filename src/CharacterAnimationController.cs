@@ -205,7 +205,7 @@ public class CharacterAnimationController : MonoBehaviour {
 	}
 
 	private void FireAnimation () {
-		if (_animator.GetInteger (_abilityHash) == 3) {
+		if (_animator.GetInteger (_abilityHash) == (int)AbilityManager.ActiveAbilities.Electro) {
 			_fireTimeCounter = Character.Instance.electroShooter.flameLive;
 			if(_fireCounting == null) {
 				_fireCounting = FireElectroAnimationCounting ();
