@@ -95,7 +95,7 @@ public class FireballShootingAbility : AbilityManager
 		
 		OnAbilityFired();
 
-        GameObject newBullet = Instantiate(_bullet) as GameObject;
+        GameObject newBullet = Instantiate(_bullet);
 
         Vector2 bulletPosition = new Vector2(transform.position.x + 1.5f, transform.position.y);
         newBullet.transform.position = bulletPosition;

@@ -134,7 +134,7 @@ public class IceballShootingAbility : AbilityManager
 
 	private void MakeBullet(GameObject bulletPrefab, Vector2 position, Vector2 direction)
 	{
-		GameObject newBullet = Instantiate(bulletPrefab) as GameObject;
+		GameObject newBullet = Instantiate(bulletPrefab);
 		newBullet.transform.position = position;
 
 		newBullet.transform.SetParent(_newParent);
