@@ -23,15 +23,15 @@ public class RingOfIceShooter : RingShootingAbilitiesBase
         base.OnEnable();
         _sprite = GetComponent<SpriteRenderer>();
 
-        RingOfIceBooster.ButtonClick += RingOfFireBoosterOnButtonClick;
+        RingOfIceBooster.ButtonClick += RingOfIceBoosterOnButtonClick;
 	}
 
     private void OnDisable()
     {
-        RingOfIceBooster.ButtonClick -= RingOfFireBoosterOnButtonClick;
+        RingOfIceBooster.ButtonClick -= RingOfIceBoosterOnButtonClick;
     }
 
-    private void RingOfFireBoosterOnButtonClick()
+    private void RingOfIceBoosterOnButtonClick()
     {
         Activate();
     }
@@ -39,14 +39,14 @@ public class RingOfIceShooter : RingShootingAbilitiesBase
     public void Activate()
     {
         _isFrozenSoundPlayed = false;
-        StartCoroutine(RingOfFire());
+        StartCoroutine(RingOfIce());
 
         PlayAbilityBlastSound();
 
         Amplitude.Instance.logEvent("BUseice(" + SceneManager.GetActiveScene().name + ")");
     }
 
-    IEnumerator RingOfFire()
+    IEnumerator RingOfIce()
     {
         float curRadius = 0.1f;
         float timer = 0;
@@ -98,8 +98,8 @@ public class RingOfIceShooter : RingShootingAbilitiesBase
 
     private void PlaySound(AudioClip clip)
     {
-        AudioSource at = TTPlayClipAtPoint.playClipAtPoint(clip, transform.position, mixerGroup.mixerGroup, true, true);
-        at.transform.SetParent(transform);
+        AudioSource audioPlayer = TTPlayClipAtPoint.playClipAtPoint(clip, transform.position, mixerGroup.mixerGroup, true, true);
+        audioPlayer.transform.SetParent(transform);
     }
 
     private void PlayEnemiesFrozenSound()
