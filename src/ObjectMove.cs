@@ -86,7 +86,7 @@ public class ObjectMove : MonoBehaviour {
 
 		if(loopingType == LoopingType.closeOpenGates)
 		{
-			if(i%2 != 0)
+			if(_gateMoveCount%2 != 0)
 			{
 				audioSorce.Play ();
 			}
@@ -190,7 +190,7 @@ public class ObjectMove : MonoBehaviour {
 	private void GateLoop(int myLoopsQnty, TweenCallback onTwStart, TweenCallback onTwComplete)
 	{
 		Vector3 goal = new Vector3 ();
-		if(i%2 == 0)
+		if(_gateMoveCount%2 == 0)
 		{
 			goal = tweenGoal.position;
 			_myTime = time;
@@ -213,9 +213,9 @@ public class ObjectMove : MonoBehaviour {
 		.OnStart (onTwStart)
 		.OnComplete (onTwComplete);
 
-		i++;
+		_gateMoveCount++;
 	}
 
-	private int i;
+	private int _gateMoveCount;
 
 }
