@@ -13,7 +13,7 @@ public class Collectable : MonoBehaviour
     public static event System.Action OnGemCollected;
     public static event System.Action<bool> ArrowCollectedEvent;
 
-    public delegate void CollectedConteiner(int num);
+    public delegate void CollectedConteiner(int collectedCount);
 
     public static event CollectedConteiner onLinkStoneCollected;
     public static event CollectedConteiner onGemCollected;
