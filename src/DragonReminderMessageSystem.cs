@@ -265,7 +265,7 @@ public class DragonReminderMessageSystem : MonoBehaviour
 
     void PlaceNewPreab(GameObject prefab, Transform point)
     {
-        GameObject instanced = (GameObject) Instantiate(prefab);
+        GameObject instanced = Instantiate(prefab);
         _objectsToDestroyOnExit.Add(instanced);
 
         instanced.transform.SetParent(point);

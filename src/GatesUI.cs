@@ -128,7 +128,7 @@ public class GatesUI : MonoBehaviour {
 				im = gearImages[_gearIndexesToAddList[i]];
 			}
 			if (im != null) {
-				GameObject gear = (GameObject)Instantiate(gearMap, Vector3.zero, Quaternion.identity);
+				GameObject gear = Instantiate(gearMap, Vector3.zero, Quaternion.identity);
 				gear.transform.SetParent(gearsParent);
 				gear.transform.localScale = Vector3.one;
 				gear.transform.localPosition = Vector3.zero;

@@ -17,7 +17,7 @@ public class MiniGameBow : MonoBehaviour
     {
         _trueArrow.gameObject.SetActive(false);
 
-        GameObject clone = (GameObject) Instantiate(_trueArrow.gameObject, position: _trueArrow.position, rotation: Quaternion.identity);
+        GameObject clone = Instantiate(_trueArrow.gameObject, position: _trueArrow.position, rotation: Quaternion.identity);
         clone.SetActive(true);
         arrow = clone.transform;
         arrow.localScale = _trueArrow.lossyScale;

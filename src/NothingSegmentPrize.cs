@@ -12,7 +12,7 @@ public class NothingSegmentPrize : SegmentPrize
 
     public override void OnArrowHit()
     {
-        var fishCopy = (GameObject)Instantiate(fishAnimator.gameObject, fishAnimator.transform.position, fishAnimator.transform.rotation);
+        var fishCopy = Instantiate(fishAnimator.gameObject, fishAnimator.transform.position, fishAnimator.transform.rotation);
         fishCopy.transform.SetParent(fishAnimator.transform.parent);
         _copyFishAnimator = fishCopy.GetComponent<Animator>();
         fishAnimator.GetComponent<SpriteRenderer>().enabled = false;
