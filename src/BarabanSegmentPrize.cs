@@ -100,7 +100,6 @@ public class CoinsSegmentPrizeWithFixedPrizes : SegmentPrize
 		// Each list entry is equally likely; with the default list, 800, 1000 and 1200 each come
 		// up a third of the time.
 		int index = UnityEngine.Random.Range(0, prizesList.Length);
-		var val = prizesList[index];
-		return val;
+		return prizesList[index];
 	}
 }

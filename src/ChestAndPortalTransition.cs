@@ -39,8 +39,7 @@ public class ChestAndPortalTransition : MonoBehaviour {
     private void PlaySceneEnterAnimation() {
         this.PlayAnimationByTrigger("sceneStart");
         if (animator.GetBehaviour<AnimatorOnStateExitSendMessage>() != null) {
-            var component = this.animator.GetBehaviour<AnimatorOnStateExitSendMessage>();
-            component.StateFinished += new Action(this.OnSceneEnterAnimationFinished);
+            this.animator.GetBehaviour<AnimatorOnStateExitSendMessage>().StateFinished += this.OnSceneEnterAnimationFinished;
         }
         else {
             // With no exit behaviour there is no end signal, so listeners are told immediately.

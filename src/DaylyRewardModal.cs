@@ -135,9 +135,7 @@ public class DaylyRewardModal : MonoBehaviour
 
     void GiveRaward(int reward)
     {
-        var sender = senderPrefab.gameObject;
-
-        GameObject go = Instantiate(sender);
+        GameObject go = Instantiate(senderPrefab.gameObject);
 
         // The amount is set right after Instantiate. The sender reads it one second later, so the
         // value it pays is this one.

@@ -274,8 +274,7 @@ public class HorizontalScrollRectSnap : MonoBehaviour, IBeginDragHandler, IEndDr
 
     private Vector2 CycleIfToFarLeft()
     {
-        int count = 0;
-        return MakeLeftCycle(count);
+        return MakeLeftCycle(0);
     }
 
     private Vector2 MakeLeftCycle(int count)

@@ -28,8 +28,7 @@ public class MapMiniGameTimer : MonoBehaviour
     {
         get
         {
-            var time = DateTime.Parse(PlayerPrefs.GetString("TimerCountDownStartedTime"), CultureInfo.InvariantCulture);
-            return time;
+            return DateTime.Parse(PlayerPrefs.GetString("TimerCountDownStartedTime"), CultureInfo.InvariantCulture);
         }
 
         set
@@ -94,10 +93,7 @@ public class MapMiniGameTimer : MonoBehaviour
         {
             TimeSpan countDown = targetDateTime.Subtract(DateTime.UtcNow);
 
-            string timeToString = string.Format("{0:00}:{1:00}", countDown.Minutes, countDown.Seconds);
-
-
-            timerText.text = timeToString;
+            timerText.text = string.Format("{0:00}:{1:00}", countDown.Minutes, countDown.Seconds);
             timerSlider.fillAmount = (float)countDown.TotalSeconds / totalTimeToWaitSeconds;
 
             yield return new WaitForSeconds(1f);

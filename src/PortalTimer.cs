@@ -112,8 +112,7 @@ public class PortalTimer : MonoBehaviour
         while (isTimerCountDownNeeded)
         {
             TimeSpan countDown = targetDateTime.Subtract(System.DateTime.UtcNow);
-            string timerStr = string.Format("{0:00}:{1:00}:{2:00}", countDown.Hours, countDown.Minutes, countDown.Seconds);
-            timerText.text = timerStr;
+            timerText.text = string.Format("{0:00}:{1:00}:{2:00}", countDown.Hours, countDown.Minutes, countDown.Seconds);
             // The fill is the remaining fraction of the duration: 900 of 1800 seconds left gives
             // 0.5.
             timerSlider.fillAmount = (float) countDown.TotalSeconds / timerType.GetTimeForPortalInSeconds(portal);
