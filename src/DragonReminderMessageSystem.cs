@@ -214,23 +214,23 @@ public class DragonReminderMessageSystem : MonoBehaviour
         }
 
         //check which of cages has not max ability level
-        List<int> maxCages = new List<int>();
+        List<int> notMaxedCages = new List<int>();
 
         for (int i = 0; i < upgradeAbilityIndexes.Count; i++) {
             int abilityLevel = PlayerPrefs.GetInt(_reminders[upgradeAbilityIndexes[i]].cageType.ToString(), 0);
             if (abilityLevel < 3) {
-                maxCages.Add(upgradeAbilityIndexes[i]);
+                notMaxedCages.Add(upgradeAbilityIndexes[i]);
             }
         }
 
-        if (maxCages.Count == 0)
+        if (notMaxedCages.Count == 0)
             return;
 
         //list of costs for all rest cages
         List<int> costs = new List<int>();
 
-        for (int i = 0; i < maxCages.Count; i++) {
-            int abilityLevel = PlayerPrefs.GetInt(_reminders[maxCages[i]].cageType.ToString(), 0);
+        for (int i = 0; i < notMaxedCages.Count; i++) {
+            int abilityLevel = PlayerPrefs.GetInt(_reminders[notMaxedCages[i]].cageType.ToString(), 0);
             costs.Add(_costsFIle.GetUpgradePriceByLevel(abilityLevel));
         }
 
@@ -240,7 +240,7 @@ public class DragonReminderMessageSystem : MonoBehaviour
         for (int i = 0; i < costs.Count; i++) {
             if (costs[i] < lowest) {
                 lowest = costs[i];
-                idx = maxCages[i];
+                idx = notMaxedCages[i];
             }
         }
 

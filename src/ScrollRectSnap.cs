@@ -59,8 +59,8 @@ public class ScrollRectSnap : MonoBehaviour, IDragHandler, IEndDragHandler, IBeg
     {
         _scrollRectUI = GetComponent<ScrollRectUI>();
         _scrollRect = GetComponent<RectTransform>();
-        var levelIndex = Array.FindIndex(panel.GetComponentsInChildren<ChapterUI>(), n => n.name == ChaptersManager.Instance.CurrentChapter);
-        panel.anchoredPosition = new Vector2(chaptersFocusPoints[levelIndex].anchoredPosition.x, panel.anchoredPosition.y);
+        var chapterIndex = Array.FindIndex(panel.GetComponentsInChildren<ChapterUI>(), n => n.name == ChaptersManager.Instance.CurrentChapter);
+        panel.anchoredPosition = new Vector2(chaptersFocusPoints[chapterIndex].anchoredPosition.x, panel.anchoredPosition.y);
     }
 
 

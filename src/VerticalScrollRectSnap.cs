@@ -100,18 +100,18 @@ public class VerticalScrollRectSnap : MonoBehaviour, IDragHandler, IBeginDragHan
     //Centering Back Algorithm
     void LerpToObject(int targetPos, float speed)
     {
-        var newX = Mathf.Lerp(content.anchoredPosition.y, targetPos, Time.deltaTime * speed);
+        var newY = Mathf.Lerp(content.anchoredPosition.y, targetPos, Time.deltaTime * speed);
         Vector2 newPosition = Vector3.zero;
-        if (Mathf.Abs(targetPos - newX) <= 0.5f)
+        if (Mathf.Abs(targetPos - newY) <= 0.5f)
         {
-            newPosition = new Vector2(content.anchoredPosition.x, newX);
+            newPosition = new Vector2(content.anchoredPosition.x, newY);
             dragging = true;
             RichedPosition();
             UserDraggingFinishedEventSend();
         }
         else
         {
-            newPosition = new Vector2(content.anchoredPosition.x, newX);
+            newPosition = new Vector2(content.anchoredPosition.x, newY);
         }
         content.anchoredPosition = newPosition;
     }
