@@ -48,7 +48,7 @@ public class DaylyRewardManager : MonoBehaviour
         
     }
 
-    void CheckForRewardAfterColectablesFly(int num)
+    void CheckForRewardAfterColectablesFly(int cagesNum)
     {
         
         // Handles the event only once, so later resource flights don't replay the appear

@@ -61,7 +61,7 @@ public class DragonReminderMessageSystem : MonoBehaviour
         StartCoroutine(WaitAndStartSearchForRemind());
     }
 
-    void OnResourcesFinishedFly(int i)
+    void OnResourcesFinishedFly(int cagesNum)
     {
         CoinsFlyUI.OnResourcesFinishedFly -= OnResourcesFinishedFly;
         CheckIfFindREmindersNeededOrCollectablesFlying();

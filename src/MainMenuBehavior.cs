@@ -114,7 +114,7 @@ public class MainMenuBehavior : MonoBehaviour
         ChaptersManager.ChapterUnlocked -= ChaptersManager_ChapterUnlocked;
     }
 
-    private void OnResourcesFinishedFly(int num)
+    private void OnResourcesFinishedFly(int cagesNum)
     {
     }
 

@@ -37,9 +37,9 @@ public class MedalToGate : MonoBehaviour
 			}
 			yield return null;
 		}
-		foreach (AnimationState anim2 in GetComponent<Animation>())
+		foreach (AnimationState anim in GetComponent<Animation>())
 		{
-			anim2.speed = 1;
+			anim.speed = 1;
 		}
 
 

@@ -214,7 +214,7 @@ public class MiniGame : MonoBehaviour
         }
     }
 
-    private void AppearBaraban(Vector3 v)
+    private void AppearBaraban(Vector3 position)
     {
         _isArrowWaisted = levelEndArrow.GetIsArrowWaisted(SceneManager.GetActiveScene().name);
 

@@ -96,12 +96,12 @@ public class ScrollRectSnap : MonoBehaviour, IDragHandler, IEndDragHandler, IBeg
             _scrollRectUI.horizontalDamping = 0.1f;
         var scrollTo = panel.anchoredPosition.x >= -230f ? -230f : -(panel.rect.width - _scrollRect.rect.width - 230f);
         var value = Mathf.Lerp(panel.anchoredPosition.x, scrollTo, defaultSpeed * Time.deltaTime);
-        var po = Vector2.zero;
+        var newPosition = Vector2.zero;
         if (Mathf.Abs(scrollTo - value) <= 0.5f)
-            po = new Vector2(scrollTo, panel.anchoredPosition.y);
+            newPosition = new Vector2(scrollTo, panel.anchoredPosition.y);
         else
-            po = new Vector2(value, panel.anchoredPosition.y);
-        panel.anchoredPosition = po;
+            newPosition = new Vector2(value, panel.anchoredPosition.y);
+        panel.anchoredPosition = newPosition;
     }
 
     public void OnBeginDrag(PointerEventData eventData)
