@@ -91,7 +91,7 @@ public class CageInventoryUIFirstMountain : MonoBehaviour
 			// Matching uses DragonCageInfo.Equals. Only the first match whose flag is still 0 is
 			// marked before the loop breaks, so with two equal records each event marks one of
 			// them.
-			var dragonCage = dragonCageInfos.Find((DragonCageInfo __info__) => __info__.Equals(cageInfo));
+			var dragonCage = dragonCageInfos.Find((DragonCageInfo info) => info.Equals(cageInfo));
 			if (dragonCage != null && dragonCage.isOpened == 0)
 			{
 				dragonCage.isOpened = 1;
@@ -105,7 +105,7 @@ public class CageInventoryUIFirstMountain : MonoBehaviour
 		foreach (KeyValuePair<string, List<DragonCageInfo>> cage in _dragonCagesJSON)
 		{
 			List<DragonCageInfo> dragonCageInfos = cage.Value;
-			var dragonCage = dragonCageInfos.Find((DragonCageInfo __info__) => __info__.Equals(cageInfo));
+			var dragonCage = dragonCageInfos.Find((DragonCageInfo info) => info.Equals(cageInfo));
 			if (dragonCage != null && dragonCage.isOnDropZone == 0)
 			{
 				dragonCage.isOnDropZone = 1;
@@ -119,7 +119,7 @@ public class CageInventoryUIFirstMountain : MonoBehaviour
 		foreach (KeyValuePair<string, List<DragonCageInfo>> cage in _dragonCagesJSON)
 		{
 			List<DragonCageInfo> dragonCageInfos = cage.Value;
-			var dragonCage = dragonCageInfos.Find((DragonCageInfo __info__) => __info__.Equals(cageInfo));
+			var dragonCage = dragonCageInfos.Find((DragonCageInfo info) => info.Equals(cageInfo));
 			// A finished carousel drag marks the cage as seen by setting isNew from 0 to 1.
 			if (dragonCage != null && dragonCage.isNew == 0)
 			{

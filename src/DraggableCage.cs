@@ -155,10 +155,10 @@ public class DraggableCage : MonoBehaviour, IDragHandler, IPointerDownHandler, I
 
         dragonAnimator.Play("Fly");
 
-        StartCoroutine(test(dragonToMove.rectTransform(), dragonAnimator));
+        StartCoroutine(MoveDragonToHill(dragonToMove.rectTransform(), dragonAnimator));
     }
 
-    IEnumerator test(RectTransform target, Animator anim)
+    IEnumerator MoveDragonToHill(RectTransform target, Animator anim)
     {
         Vector2 startPos = target.anchoredPosition;
 

@@ -3,13 +3,13 @@ using UnityEngine.UI;
 
 public class EndlessChest : MonoBehaviour {
     public Slider slider;
-    private float temp;
+    private float initialTimer;
     public float timer = 7;
     public bool enableToCount = true;
 
     void Start () {
         enableToCount = true;
-        temp = timer;
+        initialTimer = timer;
         slider.maxValue = timer;
         slider.value = timer;
     }
