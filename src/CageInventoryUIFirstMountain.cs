@@ -133,8 +133,7 @@ public class CageInventoryUIFirstMountain : MonoBehaviour
 	{
 		// Array.Find returns null when every spot of this type shows an active dragon, and reading
 		// transform then throws, so callers need a free spot.
-		Transform result = Array.Find (dragonsHillInfo, (DragonHillInfoUI dh) => dh.cageType == type && !dh.dragonObject.activeSelf).transform;
-		return result;
+		return Array.Find (dragonsHillInfo, (DragonHillInfoUI dh) => dh.cageType == type && !dh.dragonObject.activeSelf).transform;
 	}
 
 	private void GetCagesFromJson()

@@ -188,7 +188,6 @@ public abstract class ItemsToAddAfterLevel<T>
 
 	public List<T> GetListValues()
 	{
-		List<T> list = new List<T>(_itemsToAdd);
-		return list;
+		return new List<T>(_itemsToAdd);
 	}
 }
