@@ -169,7 +169,7 @@ public class CageInventoryUI : MonoBehaviour
                         if (cagesList[j].isOpened != 1)
                         {
                             var cageUI = Array.Find(cageInfo, c => c.type == cagesList[j].cageType);
-                            var cageObject = (GameObject)Instantiate(cageUI.cagePrefab, Vector3.zero, Quaternion.identity);
+                            var cageObject = Instantiate(cageUI.cagePrefab, Vector3.zero, Quaternion.identity);
 
                             var draggableCage = cageObject.GetComponent<DraggableCage>();
 

@@ -150,7 +150,7 @@ public class CageInventoryUIFirstMountain : MonoBehaviour
 	{
 		// The given type must exist in cageInfo; otherwise cageInfoUI is null.
 		CageInfoUI cageInfoUI = Array.Find (cageInfo, (CageInfoUI c) => c.type == type);
-		GameObject cageObject = (GameObject) Instantiate (cageInfoUI.cagePrefab, Vector3.zero, Quaternion.identity);
+		GameObject cageObject = Instantiate (cageInfoUI.cagePrefab, Vector3.zero, Quaternion.identity);
 		DraggableCage draggableCage = cageObject.GetComponent<DraggableCage> ();
 		// SetParent keeps world position, so scale and local position are reset afterwards.
 		cageObject.transform.SetParent (inventoryTransform);

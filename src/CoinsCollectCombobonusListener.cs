@@ -47,7 +47,7 @@ public class CoinsCollectCombobonusListener : MonoBehaviour
         {
             // Example: three coins worth 5 each give a bonus worth 15, spawned where the third
             // coin was picked up.
-            GameObject bonus = (GameObject)Instantiate(comboBonusPrefab, element.transform.position, Quaternion.identity);
+            GameObject bonus = Instantiate(comboBonusPrefab, element.transform.position, Quaternion.identity);
             if (bonus.GetComponent<BonusMove>())
             {
                 bonus.GetComponent<BonusMove>().comboBonusCoinsValue = _counter;

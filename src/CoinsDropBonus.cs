@@ -40,7 +40,7 @@ public class CoinsDropBonus : MonoBehaviour
         if (!coinPrefab)
             return;
 
-        GameObject coin = (GameObject)Instantiate(coinPrefab);
+        GameObject coin = Instantiate(coinPrefab);
 
         coin.transform.SetParent(targetPoint);
         // Zeroing the local position after SetParent puts the coin exactly on the target point.

@@ -156,7 +156,7 @@ public class CoinsFlyUI : MonoBehaviour
             
             for (int i = 0; i < _cagesToAdd.Count; i++)
             {
-                GameObject cage = (GameObject)Instantiate(Array.Find(cageInfo, c => c.type == _cagesToAdd[i]).cagePrefab, Vector3.zero, Quaternion.identity);
+                GameObject cage = Instantiate(Array.Find(cageInfo, c => c.type == _cagesToAdd[i]).cagePrefab, Vector3.zero, Quaternion.identity);
                 cage.transform.SetParent(cageParentObject);
                 cage.transform.localScale = Vector3.one;
                 cage.transform.localPosition = Vector3.zero;

@@ -60,7 +60,7 @@ public class Companions : MonoBehaviour {
 	//extra function to fix positions or the new spawned dragon. Ahs to be in a class that extends MonoBhevior to have access to use Corutines
 	public void ActivateNextDragon (Vector3 position) {
 		dragons [_index].SetActive (true);
-		GameObject newDragon = (GameObject)Instantiate (BoosterManager.Instance.FireWaveCharges > 0 ? fireBoosterDragonPrefab : iceBoosterDragonPrefab,position, Quaternion.identity);
+		GameObject newDragon = Instantiate (BoosterManager.Instance.FireWaveCharges > 0 ? fireBoosterDragonPrefab : iceBoosterDragonPrefab,position, Quaternion.identity);
 		newDragon.transform.SetParent (dragons [_index].transform);
 		newDragon.transform.localScale = Vector3.one;
 		newDragon.transform.DOMove (dragons [_index].transform.position, 1).OnComplete(() => { FixPositionOfNewDragon(newDragon.transform); });
@@ -73,7 +73,7 @@ public class Companions : MonoBehaviour {
 
 	public void ActivateNextDragon () {
 		dragons [_index].SetActive (true);
-		GameObject newDragon = (GameObject)Instantiate (BoosterManager.Instance.FireWaveCharges > 0 ? fireBoosterDragonPrefab : iceBoosterDragonPrefab, dragons [_index].transform.position, Quaternion.identity);
+		GameObject newDragon = Instantiate (BoosterManager.Instance.FireWaveCharges > 0 ? fireBoosterDragonPrefab : iceBoosterDragonPrefab, dragons [_index].transform.position, Quaternion.identity);
 		newDragon.transform.SetParent (dragons [_index].transform);
 		newDragon.transform.localScale = Vector3.one;
 		_index++;
