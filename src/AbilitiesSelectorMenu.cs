@@ -2,15 +2,15 @@ using UnityEngine;
 
 public class AbilitiesSelectorMenu : MonoBehaviour {
 
-    public void SelectAbilitie(int num)
+    public void SelectAbilitie(int abilityIndex)
     {
-        if (num == 0)
+        if (abilityIndex == 0)
             FindObjectOfType<Character>().ChangeActiveAbility(AbilityManager.ActiveAbilities.FireBall);
-        if (num == 1)
+        if (abilityIndex == 1)
             FindObjectOfType<Character>().ChangeActiveAbility(AbilityManager.ActiveAbilities.Iceball);
-        if (num == 2)
+        if (abilityIndex == 2)
             FindObjectOfType<Character>().ChangeActiveAbility(AbilityManager.ActiveAbilities.Shield);
-        if (num == 3)
+        if (abilityIndex == 3)
             FindObjectOfType<Character>().ChangeActiveAbility(AbilityManager.ActiveAbilities.Electro);
     }
 }

@@ -18,10 +18,10 @@ public class BoosterDragonInfoUi : MonoBehaviour
 	public AudioAttributeClass onAnimationTriggeredSoundSound;
 	public MixerGroupAttributeClass mixerGroup;
 
-	public void InitBoostersNumberToBuyLeftNumber(int val)
+	public void InitBoostersNumberToBuyLeftNumber(int boostersNumber)
 	{
-		boostersNumberToBuyLeft = val;
-		if (val == 0)
+		boostersNumberToBuyLeft = boostersNumber;
+		if (boostersNumber == 0)
 		{
 			gameObject.SetActive(false);
 		}

@@ -56,27 +56,27 @@ public class CharacterBoostersCanvas : MonoBehaviour
 
     #region setters
 
-    void ShowFuryBoost(bool val)
+    void ShowFuryBoost(bool isShown)
     {
-        furyBoostParent.SetActive(val);
+        furyBoostParent.SetActive(isShown);
         _furyButtonUi.UpdateView(BoosterManager.Instance.FuryCharges);
     }
 
-    void ShowRingOfFireBoost(bool val)
+    void ShowRingOfFireBoost(bool isShown)
     {
-        ringOfFireBoostParent.SetActive(val);
+        ringOfFireBoostParent.SetActive(isShown);
         _fireRingsButtonUi.UpdateView(BoosterManager.Instance.FireWaveCharges);
     }
 
-    void ShowRingOfIceBoost(bool val)
+    void ShowRingOfIceBoost(bool isShown)
     {
-        ringOfIceBoostParent.SetActive(val);
+        ringOfIceBoostParent.SetActive(isShown);
         _iceRingsButtonUi.UpdateView(BoosterManager.Instance.IceWaveCharges);
     }
 
-    void ShowPanelWithText(bool val)
+    void ShowPanelWithText(bool isShown)
     {
-        panelWithText.SetActive(val);
+        panelWithText.SetActive(isShown);
     }
     #endregion
 

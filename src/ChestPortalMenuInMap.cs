@@ -62,7 +62,7 @@ public class ChestPortalMenuInMap : MonoBehaviour {
         CoinsFlyUI.OnResourcesFinishedFly -= OnResourcesFinishedFly;
     }
 
-    private void OnResourcesFinishedFly(int obj)
+    private void OnResourcesFinishedFly(int cagesCount)
     {
         for (int i = 0; i < tuttorialObjects.Length; i++)
         {

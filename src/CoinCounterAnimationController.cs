@@ -56,11 +56,11 @@ public class CoinCounterAnimationController : MonoBehaviour
         _counter = null;
     }
 
-    void GoOnScreen(bool val)
+    void GoOnScreen(bool isOnScreen)
     {
-        if (val)
+        if (isOnScreen)
             _animator.SetTrigger(_coinCollectedHash);
 
-        _animator.SetBool(_isOnScreenBoolHash, val);
+        _animator.SetBool(_isOnScreenBoolHash, isOnScreen);
     }
 }

@@ -221,9 +221,9 @@ public class CoinsFlyUI : MonoBehaviour
         }
     }
 
-    void AddSkipButtonListener(GameObject obj)
+    void AddSkipButtonListener(GameObject flyParent)
     {
-        var trigger = obj.GetComponent<EventTrigger>();
+        var trigger = flyParent.GetComponent<EventTrigger>();
 
         var entry = new EventTrigger.Entry();
         entry.eventID = EventTriggerType.PointerClick;

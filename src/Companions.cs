@@ -38,9 +38,9 @@ public class Companions : MonoBehaviour {
 		_instance = null;
 	}
 	//base option to activate/deactivate dragons
-	void ActivateDragons (bool val) {
+	void ActivateDragons (bool isActive) {
 		for (int i = 0; i < dragons.Length; i++) {
-			dragons [i].SetActive (val);
+			dragons [i].SetActive (isActive);
 		}
 	}
 

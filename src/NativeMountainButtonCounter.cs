@@ -27,16 +27,16 @@ public class NativeMountainButtonCounter : MonoBehaviour
         CheckIfNewCagesAppearedOnScreeAfterLevel();
     }
 
-    void ActivateVisualObjects(bool val)
+    void ActivateVisualObjects(bool isActive)
     {
-        gameObject.SetActive(val);
-        counter.gameObject.SetActive(val);
+        gameObject.SetActive(isActive);
+        counter.gameObject.SetActive(isActive);
     }
 
-    void TempShowHideObjects(bool val)
+    void TempShowHideObjects(bool isShown)
     {
-        gameObject.GetComponent<Image>().enabled = val;
-        counter.enabled = val;
+        gameObject.GetComponent<Image>().enabled = isShown;
+        counter.enabled = isShown;
     }
 
     void UpdateCounter()
