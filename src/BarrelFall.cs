@@ -24,7 +24,7 @@ public class BarrelFall : MonoBehaviour
         while (true)
         {
             var pos = new Vector3(transform.position.x + UnityEngine.Random.Range(_renderer.bounds.min.x, _renderer.bounds.max.x) - _renderer.bounds.center.x, transform.position.y);
-            var go = (GameObject) Instantiate(prefab, pos, UnityEngine.Random.rotation);
+            var go = Instantiate(prefab, pos, UnityEngine.Random.rotation);
             if (targets == null || targets.Length == 0)
             {
                 go.GetComponent<IronBossGrenade>().automaticRandomCollisionFlyAway = true;

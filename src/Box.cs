@@ -31,7 +31,7 @@ public class Box : ComboBonusElement
 
     public virtual void DestroyMe()
     {
-        var explode = (GameObject)Instantiate(boxExplode, transform.position, Quaternion.identity);
+        var explode = Instantiate(boxExplode, transform.position, Quaternion.identity);
         Destroy(explode, explode.GetComponent<Animation>().clip.length);
         OnDestroyMonkey();
 

@@ -111,12 +111,12 @@ public class HelicopterBehavior : DropableObject
 
         if (singleFire)
         {
-            GameObject bullet = (GameObject) Instantiate(singleBulletPrefab, firePoint.position, Quaternion.identity);
+            GameObject bullet = Instantiate(singleBulletPrefab, firePoint.position, Quaternion.identity);
             bullet.GetComponent<Rigidbody2D>().AddForce(-bullet.transform.right * bulletPower);
         }
         else
         {
-            GameObject bullet = (GameObject) Instantiate(tripleBulletPrefab, firePoint.position, Quaternion.identity);
+            GameObject bullet = Instantiate(tripleBulletPrefab, firePoint.position, Quaternion.identity);
             var bulletOneTrans = bullet.GetComponentsInChildren<Rigidbody2D>();
             for (int i = 0; i < bulletOneTrans.Length; i++)
             {

@@ -14,7 +14,7 @@ public class LandMissalesBehav : MonoBehaviour {
 	}
 
     void CreateMisseles(Vector2 pos ) {
-       GameObject go = (GameObject)Instantiate(misseles);
+       GameObject go = Instantiate(misseles);
         go.transform.position = pos; 
     }
 

@@ -64,7 +64,7 @@ public class MonkeyThatSitsOnTower : MonoBehaviour
         if (health <= 0)
         {
             DeadMessage();
-            GameObject destroyEffect = (GameObject)Instantiate(explodePrefab, transform.position, Quaternion.identity);
+            GameObject destroyEffect = Instantiate(explodePrefab, transform.position, Quaternion.identity);
             Destroy(destroyEffect, destroyEffect.GetComponent<Animation>().clip.length);
             if (dropInfo)
                 dropInfo.DropObject(transform.position);

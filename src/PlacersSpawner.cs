@@ -47,7 +47,7 @@ public class PlacersSpawner : MonoBehaviour
 
     private void GiveWeapon()
     {
-        var pickup = (GameObject)Instantiate(weapon.gameObject, transform.position, Quaternion.identity);
+        var pickup = Instantiate(weapon.gameObject, transform.position, Quaternion.identity);
         pickup.AddComponent<MagnitToCharacter>();
     }
 

@@ -133,7 +133,7 @@ public class ShotObstacle : MonoBehaviour
 
         ShotMessage();
 
-        var bullet = (GameObject)Instantiate (shotPrefab, spawnPoint.transform.position, Quaternion.identity);
+        var bullet = Instantiate (shotPrefab, spawnPoint.transform.position, Quaternion.identity);
         var speed = BulletSpeed;
         if (BulletSpeedIncrement != null )
         {

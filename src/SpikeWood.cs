@@ -26,7 +26,7 @@ public class SpikeWood : MonoBehaviour
 
     public void DestroyMe()
     {
-        var spike = (GameObject)Instantiate(spikeExplode, transform.position, Quaternion.identity);
+        var spike = Instantiate(spikeExplode, transform.position, Quaternion.identity);
         Destroy(spike, spike.GetComponent<Animation>().clip.length);
         Destroy(gameObject);
     }

@@ -28,7 +28,7 @@ public class StoneFallBeh : MonoBehaviour
     {
         for (int i = 0, ammount = Random.Range(1, maxStoneCount + 1); i < ammount; i++)
         {
-            GameObject currentStone = (GameObject)Instantiate(stones, new Vector2(transform.position.x, transform.position.y) + Random.insideUnitCircle * radiusOfSpawn, Quaternion.AngleAxis(Random.Range(0, 359f), Vector3.forward));
+            GameObject currentStone = Instantiate(stones, new Vector2(transform.position.x, transform.position.y) + Random.insideUnitCircle * radiusOfSpawn, Quaternion.AngleAxis(Random.Range(0, 359f), Vector3.forward));
             currentStone.transform.localScale = Vector3.one * Random.Range(0.7f, 1.7f);
         }
     }
