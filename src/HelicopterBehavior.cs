@@ -56,11 +56,10 @@ public class HelicopterBehavior : DropableObject
     void Moving()
     {
         triggerForAttack.enabled = false;
-        TweenCallback callback = OnMoveEnd;
         transform.DOPath(_movePoints, _tweenSpeed, PathType.CatmullRom, PathMode.Sidescroller2D, 10, Color.yellow)
                     .SetSpeedBased(true)
                     .SetEase(Ease.Linear)
-                    .OnComplete(callback);
+                    .OnComplete(OnMoveEnd);
         if (!HealthBar.isActiveAndEnabled)
         {
             HealthBar.gameObject.SetActive(true);

@@ -20,8 +20,7 @@ public class PatternForTowerShooting : ScriptableObject
     {
         // Example: with a start delay of 1 and towers whose shot delays sum to 3 and 5, the result
         // is 1 + 5 = 6.
-        var res = GetPatternMaximumTowerShotsLenght() + delayBeforePatternStart;
-        return res; 
+        return GetPatternMaximumTowerShotsLenght() + delayBeforePatternStart;
     }
 
     public float GetPatternMaximumTowerShotsLenght()
@@ -53,8 +52,7 @@ public class PatternForTowerShooting : ScriptableObject
 
     public float DelayBeforePatternStart(Func<float, float> IncrementChecking)
     {
-        var res = IncrementChecking(delayBeforePatternStart);
-        return res;
+        return IncrementChecking(delayBeforePatternStart);
     }
 
     public float GetPatternMaximumTowerShotsLenght(Func<float, float> IncrementChecking)
