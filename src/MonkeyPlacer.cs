@@ -69,10 +69,10 @@ public class MonkeyPlacer : MonoBehaviour
         }
     }
 
-    private void SetHealthObjectActive(bool val)
+    private void SetHealthObjectActive(bool isActive)
     {
-        canvas.SetActive(val);
-        damageListener.gameObject.SetActive(val);
+        canvas.SetActive(isActive);
+        damageListener.gameObject.SetActive(isActive);
     }
 
     public void SetPathPoints(Transform[] points)

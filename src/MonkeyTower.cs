@@ -105,10 +105,10 @@ public class MonkeyTower : MonoBehaviour
         }
     }
 
-    private void Damaeged(bool val)
+    private void Damaeged(bool isDamaged)
     {
         if(animator)
-            animator.SetBool(_damage, val);
+            animator.SetBool(_damage, isDamaged);
     }
 
     private IEnumerator DamagedCounter()
