@@ -81,17 +81,17 @@ public class WaveController : MonoBehaviour
 		}
 	}
 
-	void OnMonkeyDeath(ComboBonusElement obj)
+	void OnMonkeyDeath(ComboBonusElement monkey)
 	{
 		// Each enemy unsubscribes on its own death, so the count reaches the group size exactly
 		// when the last one falls, and that one performs the move.
-		obj.OnObjectPicked -= OnMonkeyDeath;
+		monkey.OnObjectPicked -= OnMonkeyDeath;
 
 		_deathCounter++;
 
 		if (_deathCounter == _monkeys.Length)
 		{
-			obj.GetComponent<MonkeyBehaviour>().MakeFatality();
+			monkey.GetComponent<MonkeyBehaviour>().MakeFatality();
 		}
 	}
 }
