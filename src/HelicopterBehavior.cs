@@ -116,10 +116,10 @@ public class HelicopterBehavior : DropableObject
         else
         {
             GameObject bullet = Instantiate(tripleBulletPrefab, firePoint.position, Quaternion.identity);
-            var bulletOneTrans = bullet.GetComponentsInChildren<Rigidbody2D>();
-            for (int i = 0; i < bulletOneTrans.Length; i++)
+            var bulletBodies = bullet.GetComponentsInChildren<Rigidbody2D>();
+            for (int i = 0; i < bulletBodies.Length; i++)
             {
-                bulletOneTrans[i].AddForce(-bulletOneTrans[i].transform.right * bulletPower);
+                bulletBodies[i].AddForce(-bulletBodies[i].transform.right * bulletPower);
             }
         }
         objectAnimator.SetTrigger(_fireHash);

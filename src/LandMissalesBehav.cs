@@ -24,11 +24,11 @@ public class LandMissalesBehav : MonoBehaviour {
             target = points[Random.Range(0, 5)];
             CreateMisseles(target.position);
             yield return new WaitForSeconds(Random.Range(0f, 1f));
-            Vector2 dir = new Vector2(target.position.x - Random.Range(5f, 30f), target.position.y);
-            CreateMisseles(dir);
+            Vector2 leftPosition = new Vector2(target.position.x - Random.Range(5f, 30f), target.position.y);
+            CreateMisseles(leftPosition);
             yield return new WaitForSeconds(Random.Range(0f, 1f));
-            Vector2 dir2 = new Vector2(target.position.x + Random.Range(5f, 30f), target.position.y);
-            CreateMisseles(dir2);
+            Vector2 rightPosition = new Vector2(target.position.x + Random.Range(5f, 30f), target.position.y);
+            CreateMisseles(rightPosition);
             yield return new WaitForSeconds(Random.Range(2f, 4f));
         }
     }

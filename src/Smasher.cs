@@ -34,8 +34,8 @@ public class Smasher : MonoBehaviour {
             }
             if(rotationSpeed > 0)
             {
-                Vector3 rotationVectorNormalized = new Vector3(0, 0, rotationSpeed);
-                wheel.DORotate(rotationVectorNormalized, 1.0f, doTweenRotateType).SetLoops(-1, LoopType.Incremental).SetEase(Ease.Linear);
+                Vector3 rotationVector = new Vector3(0, 0, rotationSpeed);
+                wheel.DORotate(rotationVector, 1.0f, doTweenRotateType).SetLoops(-1, LoopType.Incremental).SetEase(Ease.Linear);
             }
         }
     }
