@@ -56,11 +56,10 @@ public class HelicopterBehavior : DropableObject
     void Moving()
     {
         triggerForAttack.enabled = false;
-        TweenCallback callback = OnMoveEnd;
         transform.DOPath(_movePoints, _tweenSpeed, PathType.CatmullRom, PathMode.Sidescroller2D, 10, Color.yellow)
                     .SetSpeedBased(true)
                     .SetEase(Ease.Linear)
-                    .OnComplete(callback);
+                    .OnComplete(OnMoveEnd);
         if (!HealthBar.isActiveAndEnabled)
         {
             HealthBar.gameObject.SetActive(true);
@@ -111,16 +110,16 @@ public class HelicopterBehavior : DropableObject
 
         if (singleFire)
         {
-            GameObject bullet = (GameObject) Instantiate(singleBulletPrefab, firePoint.position, Quaternion.identity);
+            GameObject bullet = Instantiate(singleBulletPrefab, firePoint.position, Quaternion.identity);
             bullet.GetComponent<Rigidbody2D>().AddForce(-bullet.transform.right * bulletPower);
         }
         else
         {
-            GameObject bullet = (GameObject) Instantiate(tripleBulletPrefab, firePoint.position, Quaternion.identity);
-            var bulletOneTrans = bullet.GetComponentsInChildren<Rigidbody2D>();
-            for (int i = 0; i < bulletOneTrans.Length; i++)
+            GameObject bullet = Instantiate(tripleBulletPrefab, firePoint.position, Quaternion.identity);
+            var bulletBodies = bullet.GetComponentsInChildren<Rigidbody2D>();
+            for (int i = 0; i < bulletBodies.Length; i++)
             {
-                bulletOneTrans[i].AddForce(-bulletOneTrans[i].transform.right * bulletPower);
+                bulletBodies[i].AddForce(-bulletBodies[i].transform.right * bulletPower);
             }
         }
         objectAnimator.SetTrigger(_fireHash);
