@@ -18,13 +18,6 @@ public class ChestAndWheelTests : ChestSceneTest
     IntroMovie _intro;
     Animator _movie;
     int _nextLoads;
-    readonly CultureInfo _culture = CultureInfo.CurrentCulture;
-
-    public override void Dispose() // a test that changes the device's culture gets it back, as in a finally
-    {
-        CultureInfo.CurrentCulture = _culture;
-        base.Dispose();
-    }
 
     void OpenIntro()
     {

@@ -28,37 +28,32 @@ public class MetaTests : MetaScene
     [InlineData("en-US", "th-TH")]
     public void DailyRewardPaysFiveGemsOnceADay(string shownIn, string checkedIn)
     {
-        var culture = CultureInfo.CurrentCulture;
         void Device(string name) { if (name != null) CultureInfo.CurrentCulture = new CultureInfo(name); }
-        try
-        {
-            Device(shownIn);
-            SeenMapTutorial();
-            PlayerPrefs.SetString("LastDaylyRewardDate", DateTime.Now.AddDays(-1).ToString());
-            CollectedResourcesManager.Instance.CoinsCount = 300;
-            OpenMap(() => DailyRewardMap());
+        Device(shownIn);
+        SeenMapTutorial();
+        PlayerPrefs.SetString("LastDaylyRewardDate", DateTime.Now.AddDays(-1).ToString());
+        CollectedResourcesManager.Instance.CoinsCount = 300;
+        OpenMap(() => DailyRewardMap());
 
-            EngineHost.Run(1.3f);
-            Assert.False(LiveModal.rootBody.activeSelf);
-            EngineHost.Run(0.3f);
-            Assert.True(LiveModal.rootBody.activeSelf, "the wallet's coins are no pending loot: the modal shows by itself");
-            Assert.Equal(new[] { "5", "10" }, new[] { LiveModal.regularRewardText.text, LiveModal.bigRewardText.text });
-            Assert.Equal(DateTime.Now.Date, DateTime.Parse(PlayerPrefs.GetString("LastDaylyRewardDate")).Date);
+        EngineHost.Run(1.3f);
+        Assert.False(LiveModal.rootBody.activeSelf);
+        EngineHost.Run(0.3f);
+        Assert.True(LiveModal.rootBody.activeSelf, "the wallet's coins are no pending loot: the modal shows by itself");
+        Assert.Equal(new[] { "5", "10" }, new[] { LiveModal.regularRewardText.text, LiveModal.bigRewardText.text });
+        Assert.Equal(DateTime.Now.Date, DateTime.Parse(PlayerPrefs.GetString("LastDaylyRewardDate")).Date);
 
-            EventSystem.Click(ModalButton("TakeButton").gameObject);
-            EventSystem.Click(ModalButton("TakeButton").gameObject);
-            EngineHost.Run(1.5f);
-            Assert.Equal(5, CollectedResourcesManager.Instance.GemsCount);
-            Assert.Equal(300, CollectedResourcesManager.Instance.CoinsCount);
-            Assert.True(LiveModal.animator.IsTriggerSet("close"));
-            Assert.Equal(new[] { "ShowDaily", "GetDaily" }, Amplitude.Instance.Events);
+        EventSystem.Click(ModalButton("TakeButton").gameObject);
+        EventSystem.Click(ModalButton("TakeButton").gameObject);
+        EngineHost.Run(1.5f);
+        Assert.Equal(5, CollectedResourcesManager.Instance.GemsCount);
+        Assert.Equal(300, CollectedResourcesManager.Instance.CoinsCount);
+        Assert.True(LiveModal.animator.IsTriggerSet("close"));
+        Assert.Equal(new[] { "ShowDaily", "GetDaily" }, Amplitude.Instance.Events);
 
-            Device(checkedIn);
-            SceneManager.LoadScene("LevelSelector");
-            EngineHost.Run(3f);
-            Assert.Null(LiveModal);
-        }
-        finally { CultureInfo.CurrentCulture = culture; }
+        Device(checkedIn);
+        SceneManager.LoadScene("LevelSelector");
+        EngineHost.Run(3f);
+        Assert.Null(LiveModal);
     }
 
     // J7: the big reward plays an ad, then pays 10 gems.

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -13,6 +14,8 @@ using Xunit;
 
 public abstract class GameTest : IDisposable
 {
+    readonly CultureInfo _culture = CultureInfo.CurrentCulture;
+
     protected GameTest()
     {
         EngineHost.Reset();
@@ -23,6 +26,7 @@ public abstract class GameTest : IDisposable
     {
         var errors = EngineHost.Errors.ToList();
         EngineHost.Reset();
+        CultureInfo.CurrentCulture = _culture; // a test that changes the device's culture gets it back
         if (errors.Count > 0) throw new AggregateException("The game threw into the frame loop", errors);
     }
 
